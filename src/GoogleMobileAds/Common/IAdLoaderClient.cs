@@ -1,0 +1,14 @@
+using System ;
+using GoogleMobileAds.Api ;
+
+namespace GoogleMobileAds.Common {
+    internal interface IAdLoaderClient {
+        event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad ;
+        event EventHandler<CustomNativeEventArgs>   OnCustomNativeTemplateAdLoaded ;
+
+        /// <summary>
+        /// Returns void; outcomes are reported only through the two events.
+        /// </summary>
+        void LoadAd(AdRequest request) ;
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic ;
+
+namespace GoogleMobileAds.Common {
+    internal interface ICustomNativeTemplateClient {
+        string GetTemplateId() ;
+
+        byte[] GetImageByteArray(string key) ;
+
+        List<string> GetAvailableAssetNames() ;
+
+        string GetText(string key) ;
+
+        /// <summary>
+        /// Takes an asset name, the kind GetAvailableAssetNames returns.
+        /// </summary>
+        void PerformClick(string assetName) ;
+
+        void RecordImpression() ;
+    }
+}
