@@ -104,6 +104,20 @@ public class BitFlags : MonoBehaviour {
 	/// </summary>
 	public static readonly int	BIT_STAGE_FLOOR_TYPE255			=		(255<<8);
 
+	// セルの各フィールドを取り出すマスク（CubeRotator で利用）
+	// Floor field, bits 8-15: zero means no floor (off the stage), else compare with BIT_STAGE_FLOOR_*.
+	public static readonly int	BIT_MASK_HI_LAYER_STAGE_FLOOR	=		(255<<8);
+	// Low nibble of the floor field, bits 8-11: enough for the kinds 1..15 (the needle swap clears the same bits).
+	public static readonly int	BIT_MASK_LO_LAYER_STAGE_FLOOR	=		(15<<8);
+	// Colour field, bits 0-7, a DefinedColor value: the colour a puddle or sticky floor stamps.
+	public static readonly int	BIT_MASK_STAGE_FLOOR_COLOR		=		(255<<0);
+	// Item field, bits 16-19 (mushrooms, plants, flowers): the cube hops on it and picks it up.
+	public static readonly int	BIT_MASK_HI_LAYER_OBJECT		=		(15<<16);
+	// Static field, bits 20-23 (trees, rock): the cube can neither enter nor push it.
+	public static readonly int	BIT_MASK_CUBE_MOVABLE			=		(15<<20);
+	// Movable field, bits 24-27 (rock, sticky blocks): the kind value the cube pushes one cell on.
+	public static readonly int	BIT_MASK_CUBE_WITH_VAL			=		(15<<24);
+
 	// moveController の MakePathStateArray で利用
 	public static readonly int	BIT_PATH_STATE_EXIST			=		(1<<0);
 	/// <summary>

@@ -16,7 +16,7 @@ public class CreditPage : MonoBehaviour
 		Application.OpenURL (Const.CREDIT_URL_TWITTER);
 
 		//GA Report Twitter
-		PersistentSingleton<GAManager>.Instance.TrackEvent(GAManager.GA_CATEGORY_TAP, GAManager.GA_ACTION_LINK_TWITTER_TALDANEX);
+		PersistentSingleton<GAManager>.Instance.TrackEvent(GAManager.GA_CATEGORY_TAP, GAManager.GA_ACTION_LINK_TWITTER_SSK);
 	}
 
 	public void OnClickMailButton()

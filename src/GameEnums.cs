@@ -97,10 +97,3 @@ public enum SurfaceDirection {
     FRONT,
     BACK,
 }
-
-public enum SwipeDirection {
-    UpRight,
-    UpLeft,
-    DownRight,
-    DownLeft,
-}

@@ -71,7 +71,7 @@ public class PlayerFollowCamera : MonoBehaviour
             Vector3 vel = Vector3.zero;
             if (IsFollowing)
             {
-                if (this.player.state == CubePlayer.State.IDLE)
+                if (this.player.state == PlayerStates.IDLE)
                 {
                     Vector3 p = this.player.transform.localPosition + this.offset;
                     this.transform.position = Vector3.SmoothDamp(this.transform.position, p, ref vel, 0.02f);

@@ -1,0 +1,149 @@
+// Stand-in for Unity's UnityEngine.GameObject (engine stand-in): components, activation with OnEnable / OnDisable down the tree.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfField = true;
+		internal bool isAsset;
+		internal string scene;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false, false)
+		{
+			World.Register(this, World.ActiveScene);
+		}
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (var t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool rect, bool detached)
+		{
+			this.name = name;
+			var tr = rect ? new RectTransform() : new Transform();
+			tr.gameObject = this;
+			components.Add(tr);
+			isAsset = detached;
+		}
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfField; } }
+		public bool activeInHierarchy
+		{
+			get { return !destroyed && !isAsset && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+		/// <summary>Active, live, and not an asset held by Resources.</summary>
+		internal bool Live { get { return activeInHierarchy; } }
+
+		public void SetActive(bool value)
+		{
+			if (activeSelfField == value) return;
+			bool was = activeInHierarchy;
+			activeSelfField = value;
+			bool now = activeInHierarchy;
+			if (was != now) Messages.ActivationChanged(this, now);
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+					if (t != null && GetComponent(t) == null) AddComponent(t);
+			if (type == typeof(RectTransform) || typeof(Transform).IsAssignableFrom(type))
+			{
+				if (type == typeof(RectTransform) && !(transform is RectTransform))
+				{
+					var rt = new RectTransform();
+					rt.gameObject = this;
+					rt.CopyLocal(transform);
+					rt.TakeOver(transform);
+					components[0] = rt;
+				}
+				return transform;
+			}
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.gameObject = this;
+			components.Add(c);
+			if (activeInHierarchy) Messages.Added(c);
+			return c;
+		}
+
+		internal void RemoveComponent(Component c)
+		{
+			Messages.Destroyed(c, activeInHierarchy);
+			components.Remove(c);
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			foreach (var go in SelfAndDescendants())
+				if (includeInactive || go.activeInHierarchy)
+				{
+					var c = go.GetComponent(typeof(T));
+					if (c != null) return (T)(object)c;
+				}
+			return default(T);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return SelfAndDescendants().Where(go => includeInactive || go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ToArray();
+		}
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				var c = t.gameObject.GetComponent(typeof(T));
+				if (c != null) return (T)(object)c;
+			}
+			return default(T);
+		}
+
+		public bool CompareTag(string t) { return tag == t; }
+		public void SendMessage(string methodName) { foreach (var c in components.ToArray()) Messages.Call(c, methodName); }
+
+		public static GameObject Find(string name)
+		{
+			return World.AllObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+		}
+
+		internal IEnumerable<GameObject> SelfAndDescendants()
+		{
+			yield return this;
+			foreach (var child in transform.children.ToArray())
+				foreach (var go in child.gameObject.SelfAndDescendants())
+					yield return go;
+		}
+
+		/// <summary>Runs OnDisable / OnDestroy down the tree and marks everything destroyed.</summary>
+		internal void DestroyTree(bool messages = true)
+		{
+			if (destroyed) return;
+			bool active = activeInHierarchy;
+			foreach (var child in transform.children.ToArray()) child.gameObject.DestroyTree(messages);
+			foreach (var c in components.ToArray())
+			{
+				if (messages) Messages.Destroyed(c, active);
+				else c.destroyed = true;
+			}
+			destroyed = true;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+// Stand-in for Unity's UnityEngine.UI.Button: a click runs onClick while active, enabled and interactable.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Button : Selectable, IPointerClickHandler
+	{
+		public class ButtonClickedEvent : UnityEvent {}
+
+		private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+		public ButtonClickedEvent onClick
+		{
+			get { return m_OnClick; }
+			set { m_OnClick = value; }
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (!isActiveAndEnabled || !interactable)
+				return;
+			m_OnClick.Invoke();
+		}
+	}
+}
