@@ -64,7 +64,7 @@ namespace UnityEngine
 		static void Frame()
 		{
 			Time.Advance(FrameTime);
-			PreUpdate?.Invoke();
+			Raise(PreUpdate);
 			var live = Live();
 			foreach (var c in live) if (IsRunning(c)) Messages.Call(c, "FixedUpdate");
 			live = Live();
@@ -80,13 +80,21 @@ namespace UnityEngine
 				mb.RunInvokes();
 				foreach (var co in mb.coroutines.ToList()) co.Resume(Coroutine.Phase.Update);
 			}
-			PostUpdate?.Invoke();
+			Raise(PostUpdate);
 			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "LateUpdate");
 			foreach (var mb in Live().OfType<MonoBehaviour>())
 				foreach (var co in mb.coroutines.ToList()) co.Resume(Coroutine.Phase.EndOfFrame);
 			World.ProcessDestroyQueue();
 			SceneManagement.SceneManager.ProcessLoads();
 			Input.EndFrame();
+		}
+
+		/// <summary>Each handler on its own: a throw is logged, as Unity logs one from a script's Update.</summary>
+		static void Raise(Action hook)
+		{
+			if (hook == null) return;
+			foreach (Action a in hook.GetInvocationList())
+				try { a(); } catch (Exception e) { Debug.LogException(e); }
 		}
 
 		static List<Component> Live()
