@@ -489,7 +489,7 @@ public class LevelManager : Singleton<LevelManager>
 		// ステージ内のキューブをすべて検査する
 		foreach (CubeBase cubeBase in listMovables)
 		{
-			if (cubeBase.state == CubeStates.STATIC)
+			if (cubeBase.state == CubeStates.IDLE)
 			{
 				if (cubeRotator.cx == cubeBase.cx && cubeRotator.cy == cubeBase.cy)
 				{
