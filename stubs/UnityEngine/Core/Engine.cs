@@ -82,6 +82,7 @@ namespace UnityEngine
 			}
 			PostUpdate?.Invoke();
 			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "LateUpdate");
+			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "OnGUI");
 			foreach (var mb in Live().OfType<MonoBehaviour>())
 				foreach (var co in mb.coroutines.ToList()) co.Resume(Coroutine.Phase.EndOfFrame);
 			World.ProcessDestroyQueue();
