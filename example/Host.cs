@@ -53,7 +53,7 @@ public class Host
 		Engine.Step();
 	}
 
-	/// <summary>The object in that field of the live instance of Class.</summary>
+	/// <summary>The object in that field of the live instance of Class; a name that is no field is a child of that name.</summary>
 	public GameObject Find(string classDotField)
 	{
 		var parts = classDotField.Split('.');
@@ -63,9 +63,10 @@ public class Host
 		object value = live;
 		foreach (var name in parts.Skip(1))
 		{
-			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
-				?? throw new ArgumentException("no field " + name + " in " + value.GetType().Name);
-			value = f.GetValue(value);
+			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+			var child = f == null ? ((value as GameObject)?.transform ?? (value as Component)?.transform)?.Find(name) : null;
+			if (f == null && child == null) throw new ArgumentException("no field or child " + name + " in " + value.GetType().Name);
+			value = f != null ? f.GetValue(value) : child.gameObject;
 		}
 		return value as GameObject ?? (value as Component)?.gameObject ?? throw new InvalidOperationException(classDotField + " is empty");
 	}
