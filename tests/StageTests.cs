@@ -7,9 +7,11 @@ using Xunit;
 public class StageTests : GameTest
 {
 	// Cells in the layout of BitFlags: colour byte, floor byte (1 normal, 2 sticky, 3 puddle, ...), layers above.
-	const int Start_ = 1 << 28, Floor = 0x102, Rock = 1 << 24;
+	const int Start_ = 1 << 28, Floor = 0x102, Rock = 1 << 24, Hole = 0xA02, Bottomless = 0xB02, Needle = 0xC02, Poison = Floor | 2 << 16;
+	const string Orange = "{\"color\":7,\"count\":1}";
 	static int Puddle(int colour) { return 0x300 | colour; }
 	static int Sticky(int colour) { return 0x200 | colour; }
+	static int PuddleHole(int colour) { return 0x400 | colour; }
 
 	/// <summary>A copy of the data folder whose stage 0 is the given one-row level.</summary>
 	string Level(int[] row, string missions, int limit)
@@ -56,6 +58,99 @@ public class StageTests : GameTest
 	}
 
 	static string Moves { get { return GUIManager.Instance.MoveCounter.CounterLabel.text; } }
+
+	static string Chip(int i) { return GUIManager.Instance.ListUIFillMissions[i].FilledCountLabel.text; }
+
+	static PlayerStates CubeState { get { return LevelManager.Instance.cubePlayer.state; } }
+
+	static bool Loaded(string scene) { return SceneManager.Loaded.Contains(scene); }
+
+	[Fact]
+	public void MapRollsAlongThePathPinShowsStageLockedStageRefusesMonolithSpeaks()
+	{
+		Start();
+		Assert.True(Engine.RunUntil(() => Loaded("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
+		host.Wait(6);
+		ClosePopup();
+		host.Wait(1);
+		var pin = GUIManager.Instance.StageIndicator.ListContents;
+		host.Swipe("downright");
+		host.Wait(1);
+		Assert.Equal(1, DataManager.Instance.GetCurrentStageSelectPathIndicesIndex());
+		Assert.Equal("1", pin[1].StageLabel.text);
+		Assert.Same(pin[1].UnLockSp, pin[1].LockIcon.sprite);
+		host.Swipe("upright"); // off the path
+		host.Wait(1);
+		Assert.Equal(1, DataManager.Instance.GetCurrentStageSelectPathIndicesIndex());
+		host.Swipe("downright");
+		host.Wait(1);
+		Assert.Equal("2", pin[1].StageLabel.text);
+		Assert.Same(pin[1].LockSp, pin[1].LockIcon.sprite);
+		host.Tap("GUIManager.GoStageButton");
+		host.Wait(1.5f);
+		Assert.True(Shows("I can't go there yet."));
+		Assert.False(Loaded("210_StageConfirmWindow"));
+		host.Wait(3);
+		for (int i = 0; i < 7; i++) { host.Swipe("downright"); host.Wait(0.5f); }
+		host.Swipe("downleft");
+		host.Wait(0.5f);
+		Assert.Equal(9, DataManager.Instance.GetSelectedStageId());
+		host.Swipe("downleft"); // the monolith stands on stage 11's cell
+		host.Wait(1);
+		Assert.True(Shows("A huge stone is blocking the way."));
+		Assert.Equal(9, DataManager.Instance.GetSelectedStageId());
+	}
+
+	[Fact]
+	public void YesOnStageConfirmBuildsTheStageUnderTheCubeAndItLandsReady()
+	{
+		PlayFirstStage();
+		Assert.False(Loaded("210_StageConfirmWindow"));
+		Assert.Equal(4, Object.FindObjectsOfType<FloorObject>().Count(f => f.gameObject.activeInHierarchy));
+		var cube = LevelManager.Instance.cubePlayer;
+		Assert.Equal(0.5f, cube.transform.localPosition.y, 3);
+		Assert.True(cube.CubeRotator.enabled);
+		Assert.Equal(PlayerStates.IDLE, CubeState);
+		Assert.Equal("7", Moves);
+		Assert.Equal("0/1", Chip(0));
+	}
+
+	[Fact]
+	public void SwipeRollsOneCellAndCountsAMove()
+	{
+		PlayFirstStage();
+		Roll("downright");
+		Assert.Equal(1, LevelManager.Instance.cubePlayer.cx);
+		Assert.Equal("6", Moves);
+		Roll("upright"); // no floor there: refused, not counted
+		Assert.Equal("6", Moves);
+	}
+
+	[Fact]
+	public void LandingOnPuddleStampsTheDownFaceAndFillsTheChip()
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, Puddle(7), Floor, Floor }, "{\"color\":7,\"count\":2}", 9));
+		Roll("downright");
+		Assert.Equal("1/2", Chip(0));
+		Assert.Equal(1, LevelManager.Instance.cubePlayer.ListSurfaces.Count(f => f.colorBinary == 7 && f.directon == SurfaceDirection.DOWN));
+		Assert.Equal(PlayerStates.IDLE, CubeState);
+	}
+
+	[Fact]
+	public void ClearGradesStarsSavesScoreAndUnlocksNextStage()
+	{
+		PlayFirstStage();
+		Roll("downright", "downright");
+		host.Wait(1);
+		Assert.True(Loaded("500_StageClearWindow"));
+		Start(); // the save survives a restart
+		Assert.True(Engine.RunUntil(() => AppDataLoader.Instance.IsDataLoaded(), 10));
+		Assert.Equal(3, StageDataManager.GetStageScoreCell(0));
+		Assert.Equal(1, StageDataManager.GetStageNumClearCell(0));
+		Assert.NotEqual(0, StageDataManager.GetStageStateCell(0) & BitFlags.BIT_STAGE_STATE_CLEARED);
+		Assert.NotEqual(0, StageDataManager.GetStageStateCell(1) & BitFlags.BIT_STAGE_STATE_PLAYABLE);
+		Assert.Equal(0, StageDataManager.GetStageStateCell(2) & BitFlags.BIT_STAGE_STATE_PLAYABLE);
+	}
 
 	[Fact]
 	public void PushedRockMovesOneCell()
