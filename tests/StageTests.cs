@@ -152,6 +152,46 @@ public class StageTests : GameTest
 		Assert.Equal(0, StageDataManager.GetStageStateCell(2) & BitFlags.BIT_STAGE_STATE_PLAYABLE);
 	}
 
+	public static TheoryData<int[], string, int, MissionStates> Losses = new TheoryData<int[], string, int, MissionStates>
+	{
+		{ new[] { Start_ | Floor, Floor, Puddle(7) }, Orange, 1, MissionStates.GAMEOVER_NOMOVE },
+		{ new[] { Start_ | Floor, Hole, Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_HOLE },
+		{ new[] { Start_ | Floor, PuddleHole(4), Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_PUDDLEHOLE },
+		{ new[] { Start_ | Floor, Needle, Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_NEEDLE },
+		{ new[] { Start_ | Floor, Poison, Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_POISON },
+		{ new[] { Start_ | Floor, Sticky(6), Floor }, "{\"color\":6,\"count\":2}", 5, MissionStates.GAMEOVER_STACK },
+	};
+
+	[Theory, MemberData(nameof(Losses))]
+	public void EachLossIsCountedSavedAndOpensGameOver(int[] row, string missions, int limit, MissionStates reason)
+	{
+		PlayFirstStage(Level(row, missions, limit));
+		Roll("downright");
+		host.Wait(4);
+		Assert.True(Loaded("600_GameOverWindow"));
+		Assert.Equal(reason, DataManager.Instance.GameOverReason);
+		Assert.Equal(1, StageDataManager.GetStageNumGameOverCell(0));
+		var footprint = StageDataManager.GetListStageFailure(0).Single();
+		Assert.Equal(new[] { 1, 0 }, footprint.Take(2));
+		Assert.Equal(reason == MissionStates.GAMEOVER_HOLE || reason == MissionStates.GAMEOVER_NEEDLE ? -1 : 0, footprint[3]);
+	}
+
+	[Fact]
+	public void FootprintOfALossLiesOnTheStageOnTheNextTry()
+	{
+		string data = Level(new[] { Start_ | Floor, Floor, Puddle(7) }, Orange, 1);
+		PlayFirstStage(data);
+		Roll("downright");
+		host.Wait(4);
+		Assert.True(Loaded("600_GameOverWindow"));
+		PlayFirstStage(data);
+		var cube = LevelManager.Instance.cubePlayer;
+		var dead = Object.FindObjectsOfType<FillDeadFaceTile>().Where(t => t.gameObject.activeInHierarchy).ToList();
+		Assert.Single(dead);
+		Assert.Equal(cube.transform.localPosition.x + 1, dead[0].transform.localPosition.x, 3);
+		Assert.Equal(1, StageDataManager.GetStageNumGameOverCell(0));
+	}
+
 	[Fact]
 	public void PushedRockMovesOneCell()
 	{
