@@ -146,7 +146,7 @@ public class MovableCubeObject : CubeBase
 
                 if (time > 80)
                 {
-                    StageCellManager.RemoveFlag(cx + OffsetCx, cy, BitFlags.BIT_STAGE_MOVABLE_ROCK);
+                    StageCellManager.RemoveFlag(cx, cy, BitFlags.BIT_STAGE_MOVABLE_ROCK);
 
                     state = CubeStates.STATIC;
                     time = 0;

@@ -203,4 +203,59 @@ public class StageTests : GameTest
 		Assert.Equal(x + 1, rock.transform.localPosition.x, 3);
 		Assert.Equal("7", Moves);
 	}
+
+	[Fact]
+	public void RockPushedIntoBottomlessHoleLeavesTheHoleOpen()
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, Rock | Floor, Bottomless }, Orange, 5));
+		Roll("downright");
+		host.Wait(2);
+		Assert.False(Object.FindObjectsOfType<MovableCubeObject>().Any(c => c.gameObject.activeInHierarchy));
+		Roll("downright");
+		host.Wait(2);
+		Assert.Equal(MissionStates.GAMEOVER_HOLE, DataManager.Instance.GameOverReason);
+		Assert.True(Loaded("600_GameOverWindow"));
+		host.Wait(2);
+	}
+
+	// ---- the rules the jobs rest on ----
+
+	[Theory]
+	[InlineData(7, 3)] // 5 moves left
+	[InlineData(6, 2)] // 4 left
+	[InlineData(4, 2)] // 2 left
+	[InlineData(3, 1)] // 1 left
+	public void StarsAreGradedByMovesLeft(int limit, int stars)
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, Floor, Puddle(7), Floor }, Orange, limit));
+		Roll("downright", "downright");
+		host.Wait(1);
+		Assert.True(Loaded("500_StageClearWindow"));
+		Assert.Equal(stars, StageDataManager.GetStageScoreCell(0));
+	}
+
+	[Fact]
+	public void MissionOvershotDoesNotClear()
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, Puddle(7), Puddle(7), Puddle(4) }, Orange + ",{\"color\":4,\"count\":1}", 9));
+		Roll("downright", "downright", "downright");
+		host.Wait(1);
+		Assert.Equal("2/1", Chip(0));
+		Assert.Equal("1/1", Chip(1));
+		Assert.False(Loaded("500_StageClearWindow"));
+		Assert.Equal(PlayerStates.IDLE, CubeState);
+	}
+
+	[Fact]
+	public void StickyMissionIsNotStuckWhileEnoughStickyFloorsRemain()
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, Sticky(6), Sticky(6), Floor }, "{\"color\":6,\"count\":2}", 9));
+		Roll("downright");
+		Assert.Equal("1/2", Chip(0));
+		Assert.Equal(BitFlags.BIT_STAGE_FLOOR_NORMAL, StageCellManager.GetCell(1, 0) & 0xFF00);
+		Assert.False(Loaded("600_GameOverWindow"));
+		Roll("downright");
+		host.Wait(1);
+		Assert.True(Loaded("500_StageClearWindow"));
+	}
 }
