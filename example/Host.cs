@@ -53,7 +53,8 @@ public class Host
 		Engine.Step();
 	}
 
-	/// <summary>The object in that field of the live instance of Class.</summary>
+	/// <summary>The object in that field of the live instance of Class; a further part names a field, a list item by
+	/// number or a child object by name (Class.field.3, Class.ChildName).</summary>
 	public GameObject Find(string classDotField)
 	{
 		var parts = classDotField.Split('.');
@@ -63,9 +64,11 @@ public class Host
 		object value = live;
 		foreach (var name in parts.Skip(1))
 		{
-			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
-				?? throw new ArgumentException("no field " + name + " in " + value.GetType().Name);
-			value = f.GetValue(value);
+			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+			var child = f == null ? ((value as Component)?.transform ?? (value as GameObject)?.transform)?.Find(name) : null;
+			if (f != null) value = f.GetValue(value);
+			else if (value is System.Collections.IList list && int.TryParse(name, out int i) && i >= 0 && i < list.Count) value = list[i];
+			else value = child?.gameObject ?? throw new ArgumentException("no field, item or child " + name + " in " + value.GetType().Name);
 		}
 		return value as GameObject ?? (value as Component)?.gameObject ?? throw new InvalidOperationException(classDotField + " is empty");
 	}

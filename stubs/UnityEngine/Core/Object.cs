@@ -224,7 +224,7 @@ namespace UnityEngine
 				Delegate result = null;
 				foreach (var call in calls)
 				{
-					var target = call.Target is Object to && map.TryGetValue(to, out var m) ? m : call.Target;
+					var target = call.Target is Object to && map.TryGetValue(to, out var m) ? m : call.Target is Wiring.Relay r ? r.CopyFor(map) : call.Target;
 					var one = ReferenceEquals(target, call.Target) ? call : Delegate.CreateDelegate(call.GetType(), target, call.Method);
 					result = Delegate.Combine(result, one);
 				}

@@ -115,12 +115,21 @@ namespace UnityEngine.EventSystems
 		/// <summary>
 		/// Typing into the InputField on target (or its nearest parent with one): sets its text
 		/// (onValueChanged) and ends the edit (onEndEdit). Nothing happens if the field is
-		/// inactive or not interactable.
+		/// inactive or not interactable. On a Dropdown it picks the option with that text
+		/// (onValueChanged when the value changes).
 		/// </summary>
 		public static void Type(GameObject target, string text)
 		{
 			if (target == null || !target.activeInHierarchy)
 				return;
+			UI.Dropdown dropdown = target.GetComponentInParent<UI.Dropdown>();
+			if (dropdown != null && dropdown.isActiveAndEnabled && dropdown.interactable)
+			{
+				int index = dropdown.options.FindIndex(o => o.text == text);
+				if (index >= 0)
+					dropdown.value = index;
+				return;
+			}
 			UI.InputField field = target.GetComponentInParent<UI.InputField>();
 			if (field == null || !field.isActiveAndEnabled || !field.interactable)
 				return;
