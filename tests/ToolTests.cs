@@ -1,0 +1,183 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ToolTests : GameTest
+{
+	const string Src = "../../../../src";
+
+	/// <summary>A copy of src/Resources for the tools to write into.</summary>
+	string CopyData()
+	{
+		string data = Path.Combine(SaveDir, "data");
+		foreach (var file in Directory.GetFiles(Src + "/Resources", "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(data, "Resources", Path.GetRelativePath(Src + "/Resources", file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		return data;
+	}
+
+	void StartTool(string scene, string data)
+	{
+		Start(scene, data);
+		host.Wait(0.1f);
+	}
+
+	void BootOn(string data)
+	{
+		Start(dataPath: data);
+		Assert.True(Engine.RunUntil(() => SceneManager.Loaded.Contains("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
+		host.Wait(6);
+	}
+
+	/// <summary>A 3 x 2 grid: the player at (0,0), a SmartPurple puddle at (2,0), limit 021, two SmartPurple to stamp.</summary>
+	void MakeLevel()
+	{
+		host.Type("LevelDesignTool.inputCellWidth", "3");
+		host.Type("LevelDesignTool.inputCellHeight", "2");
+		host.Tap("LevelDesignTool.MakeCellButton");
+		host.Tap("LevelDesignTool.ListFloorToggles.2");
+		host.Type("LevelDesignTool.ColorDropDown", "SmartPurple");
+		host.Tap("LevelDesignTool.listCellButtons.2");
+		host.Tap("LevelDesignTool.ListFloorToggles.0");
+		host.Type("LevelDesignTool.ColorDropDown", "FloorBase");
+		host.Tap("LevelDesignTool.PlayerToggle");
+		host.Tap("LevelDesignTool.listCellButtons.0");
+		host.Tap("LevelDesignTool.listMissionCells.0.PlusButton");
+		host.Tap("LevelDesignTool.MoveLimit.Increase1");
+	}
+
+	[Fact]
+	public void LevelEditorSavesALevelThatLoadsBackAndTheGameLoads()
+	{
+		string data = CopyData();
+		StartTool("000_LevelDesignTool", data);
+		MakeLevel();
+		host.Tap("LevelDesignTool.FileIndex0");
+		host.Tap("LevelDesignTool.SaveButton");
+		var made = host.Texts();
+		Assert.Contains("11, 1011, SmartPurple", made);
+		Assert.Contains("2/6", made);
+		Assert.Equal("{\"field\":[[268435714,258,779],[258,258,258]],\"missions\":[{\"color\":11,\"count\":2}],\"limit\":21}",
+			File.ReadAllText(Path.Combine(data, "Resources/Levels/000.json")));
+
+		host.Tap("LevelDesignTool.DeleteCellButton");
+		Assert.DoesNotContain("Puddle", host.Texts());
+		host.Tap("LevelDesignTool.LoadButton");
+		Assert.Equal(made, host.Texts());
+
+		BootOn(data);
+		var level = JsonFileLoader.Instance.GetLevelData(0);
+		Assert.Equal(new[] { new[] { 268435714, 258, 779 }, new[] { 258, 258, 258 } }, (int[][])level[0]);
+		Assert.Equal(new Dictionary<int, int> { { 11, 2 } }, (Dictionary<int, int>)level[1]);
+		Assert.Equal(21, (int)level[2]);
+	}
+
+	[Fact]
+	public void LevelEditorModesAndGridResize()
+	{
+		StartTool("000_LevelDesignTool", CopyData());
+		MakeLevel();
+		// Writing the player elsewhere moves it: one player only.
+		host.Tap("LevelDesignTool.listCellButtons.4");
+		Assert.Equal(1, host.Texts().Count(t => t == "Player"));
+		Assert.Equal("Player", host.Find("LevelDesignTool.listCellButtons.4.OptionLabel").GetComponent<UnityEngine.UI.Text>().text);
+		// Search copies a cell into the edit value and its toggles; zero clears a cell.
+		host.Tap("LevelDesignTool.EditMode.SearchToggle");
+		host.Tap("LevelDesignTool.listCellButtons.2");
+		Assert.Equal("779", host.Find("LevelDesignTool.valueLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.True(host.Find("LevelDesignTool.ListFloorToggles.2").GetComponent<UnityEngine.UI.Toggle>().isOn);
+		host.Tap("LevelDesignTool.EditMode.SetZeroToggle");
+		host.Tap("LevelDesignTool.listCellButtons.2");
+		Assert.DoesNotContain("Puddle", host.Texts());
+		Assert.DoesNotContain("11, 1011, SmartPurple", host.Texts());
+		// Growing on the left shifts the cells right; shrinking at the top drops the first row.
+		host.Tap("LevelDesignTool.AddLeftButton");
+		host.Tap("LevelDesignTool.RemoveTopButton");
+		Assert.Equal("4", host.Find("LevelDesignTool.inputCellWidth").GetComponent<UnityEngine.UI.InputField>().text);
+		Assert.Equal(4, host.Find("LevelDesignTool.CellButtonHolder").transform.childCount);
+		Assert.Equal("Player", host.Find("LevelDesignTool.listCellButtons.2.OptionLabel").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
+	public void MapEditorLoadsAndSavesTheMapAndAPaintedMapLoadsInTheGame()
+	{
+		string data = CopyData(), map = Path.Combine(data, "Resources/StageSelect/StageSelect.json");
+		StartTool("001_StageSelectDesignTool", data);
+		host.Tap("StageSelectDesignTool.LoadButton");
+		Assert.Equal("10", host.Find("StageSelectDesignTool.listStageSelectButtons.19.PathIdLabel").GetComponent<UnityEngine.UI.Text>().text);
+		host.Tap("StageSelectDesignTool.SaveButton");
+		Assert.Equal(File.ReadAllText(Src + "/Resources/StageSelect/StageSelect.json"), File.ReadAllText(map));
+
+		// A new map: start, 50 stages in a row (monoliths on stages 10, 20, 30, 40), a monolith goal.
+		host.Type("StageSelectDesignTool.inputCellWidth", "52");
+		host.Type("StageSelectDesignTool.inputCellHeight", "1");
+		host.Tap("StageSelectDesignTool.MakeButton");
+		host.Tap("StageSelectDesignTool.Kinds.Start0");
+		host.Tap("StageSelectDesignTool.listStageSelectButtons.0");
+		host.Tap("StageSelectDesignTool.Kinds.Stage0");
+		for (int i = 1; i <= 50; i++)
+		{
+			bool monolith = i % 10 == 1 && i > 1;
+			if (monolith) host.Tap("StageSelectDesignTool.MonolithTogggle");
+			host.Tap("StageSelectDesignTool.listStageSelectButtons." + i);
+			if (monolith) host.Tap("StageSelectDesignTool.MonolithTogggle");
+		}
+		host.Tap("StageSelectDesignTool.Kinds.Goal0");
+		host.Tap("StageSelectDesignTool.MonolithTogggle");
+		host.Tap("StageSelectDesignTool.listStageSelectButtons.51");
+		host.Tap("StageSelectDesignTool.SaveButton");
+		Assert.True(Shows("Total Stage Num : 50"));
+		Assert.Equal("51", host.Find("StageSelectDesignTool.listStageSelectButtons.51.PathIdLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Contains("\"path\":[[0,0],[1,0],[2,0],", File.ReadAllText(map));
+
+		BootOn(data);
+		Assert.Equal(52, StageSelectCellManager.FieldLimitX);
+		Assert.Equal(1, StageSelectCellManager.FieldLimitY);
+		Assert.Equal(49, StageSelectCellManager.GetFiledCell(50, 0) >> 16 & 0xFF);
+		Assert.Equal(11f, Object.FindObjectOfType<MonolithObject>().transform.localPosition.x);
+	}
+
+	[Fact]
+	public void PrefsToolFromTheMapWritesProgressThatTheMapShows()
+	{
+		Boot();
+		host.Tap("GUIManager.PrefsButton");
+		host.Wait(0.1f);
+		host.Tap("PlayerPrefsTool.steppers.Increase10");
+		host.Tap("PlayerPrefsTool.steppers.Increase1");
+		host.Tap("PlayerPrefsTool.steppers.Increase1");
+		Assert.Equal("1", host.Find("PlayerPrefsTool.steppers.Keta10Label").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("2", host.Find("PlayerPrefsTool.steppers.Keta1Label").GetComponent<UnityEngine.UI.Text>().text);
+		host.Tap("PlayerPrefsTool.SaveButton");
+		Assert.True(Engine.QuitRequested);
+
+		Boot();
+		Assert.Equal(12, StageDataManager.GetClearedStageId());
+		Assert.Contains("190", host.Texts());
+		Assert.Contains("13", host.Texts());
+	}
+
+	[Fact]
+	public void EasySaveTestSceneSavesAndLoadsTheThreeDimensionalArray()
+	{
+		StartTool("TestScene", null);
+		var log = new StringWriter();
+		var output = Debug.Output;
+		Debug.Output = log;
+		try
+		{
+			host.Tap("TestScene.LoadButton");
+			host.Tap("TestScene.SaveButton");
+			host.Tap("TestScene.LoadButton");
+		}
+		finally { Debug.Output = output; }
+		var lines = log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+		Assert.Equal(new[] { "リストないよ", "リストあるよ", "loadList = 80", "loadList = 30", "GetLength 0 = 50", "GetLength 1 = 2", "GetLength 2 = 4" }, lines);
+	}
+}
