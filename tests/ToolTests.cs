@@ -35,25 +35,34 @@ public class ToolTests : GameTest
 		host.Wait(6);
 	}
 
-	/// <summary>A 3 x 2 grid: the player at (0,0), a SmartPurple puddle at (2,0), limit 021, two SmartPurple to stamp.</summary>
+	void ClosePopup()
+	{
+		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) host.Tap("GUIManager.WordPopup");
+		host.Wait(1);
+	}
+
+	/// <summary>A 3 x 1 row: the player, then two SmartPurple puddles; one SmartPurple face to stamp; limit 021.</summary>
 	void MakeLevel()
 	{
 		host.Type("LevelDesignTool.inputCellWidth", "3");
-		host.Type("LevelDesignTool.inputCellHeight", "2");
+		host.Type("LevelDesignTool.inputCellHeight", "1");
 		host.Tap("LevelDesignTool.MakeCellButton");
 		host.Tap("LevelDesignTool.ListFloorToggles.2");
 		host.Type("LevelDesignTool.ColorDropDown", "SmartPurple");
+		host.Tap("LevelDesignTool.listCellButtons.1");
 		host.Tap("LevelDesignTool.listCellButtons.2");
 		host.Tap("LevelDesignTool.ListFloorToggles.0");
 		host.Type("LevelDesignTool.ColorDropDown", "FloorBase");
 		host.Tap("LevelDesignTool.PlayerToggle");
 		host.Tap("LevelDesignTool.listCellButtons.0");
-		host.Tap("LevelDesignTool.listMissionCells.0.PlusButton");
+		host.Tap("LevelDesignTool.listMissionCells.0.MinusButton");
 		host.Tap("LevelDesignTool.MoveLimit.Increase1");
 	}
 
+	string Label(string classDotField) { return host.Find(classDotField).GetComponent<UnityEngine.UI.Text>().text; }
+
 	[Fact]
-	public void LevelEditorSavesALevelThatLoadsBackAndTheGameLoads()
+	public void LevelEditorSavesALevelThatLoadsBackAndTheGamePlays()
 	{
 		string data = CopyData();
 		StartTool("000_LevelDesignTool", data);
@@ -62,8 +71,8 @@ public class ToolTests : GameTest
 		host.Tap("LevelDesignTool.SaveButton");
 		var made = host.Texts();
 		Assert.Contains("11, 1011, SmartPurple", made);
-		Assert.Contains("2/6", made);
-		Assert.Equal("{\"field\":[[268435714,258,779],[258,258,258]],\"missions\":[{\"color\":11,\"count\":2}],\"limit\":21}",
+		Assert.Contains("1/6", made);
+		Assert.Equal("{\"field\":[[268435714,779,779]],\"missions\":[{\"color\":11,\"count\":1}],\"limit\":21}",
 			File.ReadAllText(Path.Combine(data, "Resources/Levels/000.json")));
 
 		host.Tap("LevelDesignTool.DeleteCellButton");
@@ -71,11 +80,22 @@ public class ToolTests : GameTest
 		host.Tap("LevelDesignTool.LoadButton");
 		Assert.Equal(made, host.Texts());
 
+		// The game loads it as stage 1 and clears it on the first puddle.
 		BootOn(data);
+		ClosePopup();
+		host.Swipe("downright");
+		host.Wait(1);
+		host.Tap("GUIManager.GoStageButton");
+		host.Wait(1.5f);
+		host.Tap("StageConfirmWindow.YesButton");
+		host.Wait(4);
+		ClosePopup();
 		var level = JsonFileLoader.Instance.GetLevelData(0);
-		Assert.Equal(new[] { new[] { 268435714, 258, 779 }, new[] { 258, 258, 258 } }, (int[][])level[0]);
-		Assert.Equal(new Dictionary<int, int> { { 11, 2 } }, (Dictionary<int, int>)level[1]);
-		Assert.Equal(21, (int)level[2]);
+		Assert.Equal(new[] { new[] { 268435714, 779, 779 } }, (int[][])level[0]);
+		Assert.Equal(new Dictionary<int, int> { { 11, 1 } }, (Dictionary<int, int>)level[1]);
+		Assert.Equal("21", GUIManager.Instance.MoveCounter.CounterLabel.text);
+		host.Swipe("downright");
+		Assert.True(Engine.RunUntil(() => SceneManager.Loaded.Contains(SceneNames.GameClearWindow), 10), "stage clear");
 	}
 
 	[Fact]
@@ -84,24 +104,27 @@ public class ToolTests : GameTest
 		StartTool("000_LevelDesignTool", CopyData());
 		MakeLevel();
 		// Writing the player elsewhere moves it: one player only.
-		host.Tap("LevelDesignTool.listCellButtons.4");
+		host.Tap("LevelDesignTool.listCellButtons.2");
 		Assert.Equal(1, host.Texts().Count(t => t == "Player"));
-		Assert.Equal("Player", host.Find("LevelDesignTool.listCellButtons.4.OptionLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Player", Label("LevelDesignTool.listCellButtons.2.OptionLabel"));
 		// Search copies a cell into the edit value and its toggles; zero clears a cell.
 		host.Tap("LevelDesignTool.EditMode.SearchToggle");
-		host.Tap("LevelDesignTool.listCellButtons.2");
-		Assert.Equal("779", host.Find("LevelDesignTool.valueLabel").GetComponent<UnityEngine.UI.Text>().text);
+		host.Tap("LevelDesignTool.listCellButtons.1");
+		Assert.Equal("779", Label("LevelDesignTool.valueLabel"));
 		Assert.True(host.Find("LevelDesignTool.ListFloorToggles.2").GetComponent<UnityEngine.UI.Toggle>().isOn);
 		host.Tap("LevelDesignTool.EditMode.SetZeroToggle");
-		host.Tap("LevelDesignTool.listCellButtons.2");
+		host.Tap("LevelDesignTool.listCellButtons.1");
 		Assert.DoesNotContain("Puddle", host.Texts());
 		Assert.DoesNotContain("11, 1011, SmartPurple", host.Texts());
-		// Growing on the left shifts the cells right; shrinking at the top drops the first row.
+		// Growing on the left and top shifts the cells; shrinking on the left drops the first column.
 		host.Tap("LevelDesignTool.AddLeftButton");
-		host.Tap("LevelDesignTool.RemoveTopButton");
-		Assert.Equal("4", host.Find("LevelDesignTool.inputCellWidth").GetComponent<UnityEngine.UI.InputField>().text);
-		Assert.Equal(4, host.Find("LevelDesignTool.CellButtonHolder").transform.childCount);
-		Assert.Equal("Player", host.Find("LevelDesignTool.listCellButtons.2.OptionLabel").GetComponent<UnityEngine.UI.Text>().text);
+		host.Tap("LevelDesignTool.AddTopButton");
+		host.Tap("LevelDesignTool.RemoveLeftButton");
+		Assert.Equal("3", host.Find("LevelDesignTool.inputCellWidth").GetComponent<UnityEngine.UI.InputField>().text);
+		Assert.Equal("2", host.Find("LevelDesignTool.inputCellHeight").GetComponent<UnityEngine.UI.InputField>().text);
+		Assert.Equal(6, host.Find("LevelDesignTool.CellButtonHolder").transform.childCount);
+		Assert.Equal("Player", Label("LevelDesignTool.listCellButtons.5.OptionLabel"));
+		Assert.Equal("0", Label("LevelDesignTool.listCellButtons.4.BinaryLabel"));
 	}
 
 	[Fact]
@@ -110,7 +133,7 @@ public class ToolTests : GameTest
 		string data = CopyData(), map = Path.Combine(data, "Resources/StageSelect/StageSelect.json");
 		StartTool("001_StageSelectDesignTool", data);
 		host.Tap("StageSelectDesignTool.LoadButton");
-		Assert.Equal("10", host.Find("StageSelectDesignTool.listStageSelectButtons.19.PathIdLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("10", Label("StageSelectDesignTool.listStageSelectButtons.19.PathIdLabel"));
 		host.Tap("StageSelectDesignTool.SaveButton");
 		Assert.Equal(File.ReadAllText(Src + "/Resources/StageSelect/StageSelect.json"), File.ReadAllText(map));
 
@@ -133,7 +156,7 @@ public class ToolTests : GameTest
 		host.Tap("StageSelectDesignTool.listStageSelectButtons.51");
 		host.Tap("StageSelectDesignTool.SaveButton");
 		Assert.True(Shows("Total Stage Num : 50"));
-		Assert.Equal("51", host.Find("StageSelectDesignTool.listStageSelectButtons.51.PathIdLabel").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("51", Label("StageSelectDesignTool.listStageSelectButtons.51.PathIdLabel"));
 		Assert.Contains("\"path\":[[0,0],[1,0],[2,0],", File.ReadAllText(map));
 
 		BootOn(data);
@@ -152,8 +175,8 @@ public class ToolTests : GameTest
 		host.Tap("PlayerPrefsTool.steppers.Increase10");
 		host.Tap("PlayerPrefsTool.steppers.Increase1");
 		host.Tap("PlayerPrefsTool.steppers.Increase1");
-		Assert.Equal("1", host.Find("PlayerPrefsTool.steppers.Keta10Label").GetComponent<UnityEngine.UI.Text>().text);
-		Assert.Equal("2", host.Find("PlayerPrefsTool.steppers.Keta1Label").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("1", Label("PlayerPrefsTool.steppers.Keta10Label"));
+		Assert.Equal("2", Label("PlayerPrefsTool.steppers.Keta1Label"));
 		host.Tap("PlayerPrefsTool.SaveButton");
 		Assert.True(Engine.QuitRequested);
 
