@@ -167,6 +167,25 @@ public class ToolTests : GameTest
 	}
 
 	[Fact]
+	public void MapEditorKeepsOneStartAndNumbersThePathFromIt()
+	{
+		StartTool("001_StageSelectDesignTool", CopyData());
+		host.Tap("StageSelectDesignTool.Kinds.Start0");
+		host.Tap("StageSelectDesignTool.listStageSelectButtons.0");
+		host.Tap("StageSelectDesignTool.listStageSelectButtons.2");
+		Assert.Equal("0", Label("StageSelectDesignTool.listStageSelectButtons.0.BinaryLabel"));
+		Assert.Equal("4097", Label("StageSelectDesignTool.listStageSelectButtons.2.BinaryLabel"));
+		host.Tap("StageSelectDesignTool.Kinds.Stage0");
+		host.Tap("StageSelectDesignTool.listStageSelectButtons.12");
+		host.Tap("StageSelectDesignTool.listStageSelectButtons.13");
+		Assert.True(Shows("Total Stage Num : 2"));
+		Assert.Equal("0", Label("StageSelectDesignTool.listStageSelectButtons.2.PathIdLabel"));
+		Assert.Equal("1", Label("StageSelectDesignTool.listStageSelectButtons.12.PathIdLabel"));
+		Assert.Equal("2", Label("StageSelectDesignTool.listStageSelectButtons.13.PathIdLabel"));
+		Assert.Equal((1 << 16 | 4100).ToString(), Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
+	}
+
+	[Fact]
 	public void PrefsToolFromTheMapWritesProgressThatTheMapShows()
 	{
 		Boot();
