@@ -100,7 +100,12 @@ namespace UnityEngine
 
 		static List<Component> Live()
 		{
-			return World.AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components.ToArray()).Where(c => c is Behaviour).ToList();
+			var objects = new List<GameObject>();
+			foreach (var root in World.Roots) if (!root.isAsset && !root.destroyed) root.CollectTree(objects, true);
+			var live = new List<Component>();
+			foreach (var go in objects)
+				foreach (var c in go.components) if (c is Behaviour) live.Add(c);
+			return live;
 		}
 
 		static bool IsRunning(Component c) { return !c.destroyed && ((Behaviour)c).isActiveAndEnabled; }

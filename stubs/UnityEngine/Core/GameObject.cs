@@ -124,12 +124,20 @@ namespace UnityEngine
 			return World.AllObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
 		}
 
-		internal IEnumerable<GameObject> SelfAndDescendants()
+		internal List<GameObject> SelfAndDescendants()
 		{
-			yield return this;
-			foreach (var child in transform.children.ToArray())
-				foreach (var go in child.gameObject.SelfAndDescendants())
-					yield return go;
+			var all = new List<GameObject>();
+			CollectTree(all, false);
+			return all;
+		}
+
+		/// <summary>This object and its descendants in hierarchy order; with activeOnly, only those active in hierarchy.</summary>
+		internal void CollectTree(List<GameObject> into, bool activeOnly)
+		{
+			if (activeOnly && !activeSelfField) return;
+			into.Add(this);
+			var children = transform.children;
+			for (int i = 0; i < children.Count; i++) children[i].gameObject.CollectTree(into, activeOnly);
 		}
 
 		/// <summary>Runs OnDisable / OnDestroy down the tree and marks everything destroyed.</summary>

@@ -96,11 +96,11 @@ namespace UnityEngine
 			if (go.transform.parent == null && !Roots.Contains(go)) Roots.Add(go);
 		}
 
-		public static IEnumerable<GameObject> AllObjects()
+		public static List<GameObject> AllObjects()
 		{
-			foreach (var root in Roots.ToArray())
-				foreach (var go in root.SelfAndDescendants())
-					yield return go;
+			var all = new List<GameObject>();
+			foreach (var root in Roots) root.CollectTree(all, false);
+			return all;
 		}
 
 		/// <summary>Components of the type; with includeInactive also those on inactive or still-loading objects.</summary>
