@@ -96,11 +96,11 @@ namespace UnityEngine
 			if (go.transform.parent == null && !Roots.Contains(go)) Roots.Add(go);
 		}
 
-		public static IEnumerable<GameObject> AllObjects()
+		public static List<GameObject> AllObjects()
 		{
-			foreach (var root in Roots.ToArray())
-				foreach (var go in root.SelfAndDescendants())
-					yield return go;
+			var all = new List<GameObject>();
+			foreach (var root in Roots) root.CollectTree(all, false);
+			return all;
 		}
 
 		/// <summary>Components of the type; with includeInactive also those on inactive or still-loading objects.</summary>
@@ -224,7 +224,7 @@ namespace UnityEngine
 				Delegate result = null;
 				foreach (var call in calls)
 				{
-					var target = call.Target is Object to && map.TryGetValue(to, out var m) ? m : call.Target;
+					var target = call.Target is Object to && map.TryGetValue(to, out var m) ? m : call.Target is Wiring.Relay r ? r.CopyFor(map) : call.Target;
 					var one = ReferenceEquals(target, call.Target) ? call : Delegate.CreateDelegate(call.GetType(), target, call.Method);
 					result = Delegate.Combine(result, one);
 				}
