@@ -40,6 +40,7 @@ public class StageTests : GameTest
 		host.Wait(1);
 		host.Tap("GUIManager.GoStageButton");
 		host.Wait(1.5f);
+		Assert.True(Loaded("210_StageConfirmWindow"));
 		host.Tap("StageConfirmWindow.YesButton");
 		host.Wait(4);
 		ClosePopup();
@@ -143,8 +144,21 @@ public class StageTests : GameTest
 		Roll("downright", "downright");
 		host.Wait(1);
 		Assert.True(Loaded("500_StageClearWindow"));
-		Start(); // the save survives a restart
+		// the save survives a restart; a new process starts with the clear's one-shot flags unset
+		StageDataManager.IsNeedIndicatorAnimation = StageDataManager.IsClearLockedStage = StageDataManager.IsRenewHighScore = false;
+		Start();
 		Assert.True(Engine.RunUntil(() => AppDataLoader.Instance.IsDataLoaded(), 10));
+		host.Wait(8);
+		var pin = GUIManager.Instance.StageIndicator.ListContents;
+		host.Swipe("downright");
+		host.Wait(1);
+		Assert.Equal("2", pin[1].StageLabel.text);
+		Assert.Same(pin[1].UnLockSp, pin[1].LockIcon.sprite);
+		host.Swipe("upleft");
+		host.Wait(1);
+		Assert.Equal("1", pin[1].StageLabel.text);
+		Assert.False(pin[1].LockIcon.gameObject.activeSelf);
+		Assert.True(pin[1].Star1.activeSelf && pin[1].Star2.activeSelf && pin[1].Star3.activeSelf);
 		Assert.Equal(3, StageDataManager.GetStageScoreCell(0));
 		Assert.Equal(1, StageDataManager.GetStageNumClearCell(0));
 		Assert.NotEqual(0, StageDataManager.GetStageStateCell(0) & BitFlags.BIT_STAGE_STATE_CLEARED);
@@ -210,7 +224,7 @@ public class StageTests : GameTest
 		PlayFirstStage(Level(new[] { Start_ | Floor, Rock | Floor, Bottomless }, Orange, 5));
 		Roll("downright");
 		host.Wait(2);
-		Assert.False(Object.FindObjectsOfType<MovableCubeObject>().Any(c => c.gameObject.activeInHierarchy));
+		Assert.DoesNotContain(Object.FindObjectsOfType<MovableCubeObject>(), c => c.gameObject.activeInHierarchy);
 		Roll("downright");
 		host.Wait(2);
 		Assert.Equal(MissionStates.GAMEOVER_HOLE, DataManager.Instance.GameOverReason);
