@@ -232,6 +232,20 @@ public class StageTests : GameTest
 		host.Wait(2);
 	}
 
+	[Fact]
+	public void StickyBlockPushedIntoHoleBecomesStickyFloorThatStampsAndIsAbsorbed()
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, (2 << 24) | Floor, Hole, Floor }, "{\"color\":3,\"count\":1}", 6));
+		Roll("downright");
+		host.Wait(1);
+		Assert.Equal(BitFlags.BIT_STAGE_FLOOR_STICKY | 3, StageCellManager.GetCell(2, 0) & 0xFFFF);
+		Roll("downright");
+		Assert.Equal("1/1", Chip(0));
+		Assert.DoesNotContain(Object.FindObjectsOfType<MovableCubeObject>(), c => c.gameObject.activeInHierarchy);
+		host.Wait(1);
+		Assert.True(Loaded("500_StageClearWindow"));
+	}
+
 	// ---- the rules the jobs rest on ----
 
 	[Theory]
