@@ -28,12 +28,19 @@ public class StageTests : GameTest
 		return data;
 	}
 
+	/// <summary>Boots to the map as a new process would: the clear's one-shot flags (statics) start unset.</summary>
+	void Launch(string data = null)
+	{
+		StageDataManager.IsNeedIndicatorAnimation = StageDataManager.IsClearLockedStage = StageDataManager.IsRenewHighScore = false;
+		Start(dataPath: data);
+		Assert.True(Engine.RunUntil(() => Loaded("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
+		host.Wait(6);
+	}
+
 	/// <summary>Boots, closes the first-play talk, rolls onto stage 1 on the map and starts it with Yes.</summary>
 	Host PlayFirstStage(string data = null)
 	{
-		Start(dataPath: data);
-		Assert.True(Engine.RunUntil(() => SceneManager.Loaded.Contains("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
-		host.Wait(6);
+		Launch(data);
 		ClosePopup();
 		host.Wait(1);
 		host.Swipe("downright");
@@ -69,9 +76,7 @@ public class StageTests : GameTest
 	[Fact]
 	public void MapRollsAlongThePathPinShowsStageLockedStageRefusesMonolithSpeaks()
 	{
-		Start();
-		Assert.True(Engine.RunUntil(() => Loaded("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
-		host.Wait(6);
+		Launch();
 		ClosePopup();
 		host.Wait(1);
 		var pin = GUIManager.Instance.StageIndicator.ListContents;
@@ -144,11 +149,8 @@ public class StageTests : GameTest
 		Roll("downright", "downright");
 		host.Wait(1);
 		Assert.True(Loaded("500_StageClearWindow"));
-		// the save survives a restart; a new process starts with the clear's one-shot flags unset
-		StageDataManager.IsNeedIndicatorAnimation = StageDataManager.IsClearLockedStage = StageDataManager.IsRenewHighScore = false;
-		Start();
-		Assert.True(Engine.RunUntil(() => AppDataLoader.Instance.IsDataLoaded(), 10));
-		host.Wait(8);
+		Launch(); // the save survives a restart
+		host.Wait(2);
 		var pin = GUIManager.Instance.StageIndicator.ListContents;
 		host.Swipe("downright");
 		host.Wait(1);
