@@ -53,7 +53,7 @@ public class Host
 		Engine.Step();
 	}
 
-	/// <summary>The object in that field of the live instance of Class.</summary>
+	/// <summary>The object in that field of the live instance of Class (or, where no field has that name, the child of that name).</summary>
 	public GameObject Find(string classDotField)
 	{
 		var parts = classDotField.Split('.');
@@ -63,8 +63,11 @@ public class Host
 		object value = live;
 		foreach (var name in parts.Skip(1))
 		{
-			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
-				?? throw new ArgumentException("no field " + name + " in " + value.GetType().Name);
+			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+			// A button no field names (e.g. a window's back button): the child of that name.
+			var child = f == null ? (value as Component)?.transform.Find(name) ?? (value as GameObject)?.transform.Find(name) : null;
+			if (child != null) { value = child.gameObject; continue; }
+			if (f == null) throw new ArgumentException("no field " + name + " in " + value.GetType().Name);
 			value = f.GetValue(value);
 		}
 		return value as GameObject ?? (value as Component)?.gameObject ?? throw new InvalidOperationException(classDotField + " is empty");
