@@ -13,8 +13,9 @@ using UnityEngine.UI;
 /// </summary>
 public class Host
 {
-	int urlsShown, adsShown, sharesShown;
+	int urlsShown, adsShown, sharesShown, sessionsShown, screensShown, eventsShown;
 	string lastPurchase;
+	readonly List<string> bannerStates = new List<string>();
 
 	public Host(string scene = "100_BootScene", string dataPath = null, string savePath = null)
 	{
@@ -100,7 +101,7 @@ public class Host
 		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct();
 	}
 
-	/// <summary>What the stand-ins recorded since the last call: addresses opened, shares, ads shown, purchase answers.</summary>
+	/// <summary>What the stand-ins recorded since the last call: addresses opened, shares, ads shown, purchase answers, banners shown or hidden, analytics sent.</summary>
 	public List<string> Records()
 	{
 		var lines = new List<string>();
@@ -114,6 +115,24 @@ public class Host
 		var purchase = UnityEngine.Purchasing.StandInStore.LastAnswer;
 		if (purchase != null && purchase != lastPurchase) lines.Add("purchase: " + purchase);
 		lastPurchase = purchase;
+		var banners = GoogleMobileAds.Api.BannerView.StandInBanners;
+		for (int i = 0; i < banners.Count; i++)
+		{
+			string state = "banner " + banners[i].StandInAdUnitId + ": " + (banners[i].StandInDestroyed ? "destroyed" : banners[i].StandInShown ? "shown" : "hidden");
+			if (i == bannerStates.Count) bannerStates.Add(null);
+			if (bannerStates[i] != state) lines.Add(state);
+			bannerStates[i] = state;
+		}
+		var ga = UnityEngine.Object.FindObjectOfType<GoogleAnalyticsV4>();
+		if (ga != null)
+		{
+			foreach (var s in ga.StandInSessions.Skip(sessionsShown)) lines.Add("analytics session: " + s);
+			foreach (var s in ga.StandInScreens.Skip(screensShown)) lines.Add("analytics screen: " + s);
+			foreach (var e in ga.StandInEvents.Skip(eventsShown)) lines.Add("analytics event: " + e);
+			sessionsShown = ga.StandInSessions.Count;
+			screensShown = ga.StandInScreens.Count;
+			eventsShown = ga.StandInEvents.Count;
+		}
 		return lines;
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Starts the game on the engine stand-in: `dotnet run --project example [scene] [--data DIR] [--save DIR]`, then
 /// one command a line: wait SECONDS, swipe upleft|upright|downleft|downright, tap [Class.field], type Class.field TEXT,
-/// screen, quit. The screen is printed after each command.
+/// pause, resume, screen, quit. The screen is printed after each command.
 /// </summary>
 public static class Program
 {
@@ -33,6 +33,8 @@ public static class Program
 					case "swipe": host.Swipe(parts[1]); break;
 					case "tap": if (parts.Length > 1) host.Tap(parts[1]); else host.TapScreen(); break;
 					case "type": host.Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
+					case "pause": Engine.Pause(true); break;
+					case "resume": Engine.Pause(false); break;
 					case "screen": break;
 					case "quit": return 0;
 					default: Console.WriteLine("unknown command: " + parts[0]); continue;

@@ -75,6 +75,15 @@ public static class PrefsDataManager
             ES2.Save(TimeUtils.GetUTCTime(), KEY_DEVICE_TIME);
         }
 
+        if(ES2.Exists(KEY_DID_GET_ENERGYBAR))
+        {
+            // Loaded before the coin count, so the popup flag set inside NumCoin sees it.
+            DataManager.Instance.DidGetEnergybar = ES2.Load<bool>(KEY_DID_GET_ENERGYBAR);
+        }else
+        {
+            DataManager.Instance.DidGetEnergybar = false;
+        }
+
         if(ES2.Exists(KEY_NUM_COIN))
         {
 			// Assigning through the setters also clamps the values and saves them straight back.
@@ -122,16 +131,6 @@ public static class PrefsDataManager
         }else
         {
             DataManager.Instance.IsRateDone = false;
-        }
-
-        if(ES2.Exists(KEY_DID_GET_ENERGYBAR))
-        {
-            // Loaded after the coin count, so the popup flag set inside NumCoin used the earlier
-            // DidGetEnergybar value.
-            DataManager.Instance.DidGetEnergybar = ES2.Load<bool>(KEY_DID_GET_ENERGYBAR);
-        }else
-        {
-            DataManager.Instance.DidGetEnergybar = false;
         }
 
         if(ES2.Exists(KEY_SAW_ENDING))

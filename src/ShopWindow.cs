@@ -98,8 +98,8 @@ public class ShopWindow : MonoBehaviour
 	public void OnClickPurchaseWithCoinButton()
 	{
 		PersistentSingleton<DataManager>.Instance.NumEnergyBar += 5;
-		PersistentSingleton<DataManager>.Instance.NumCoin -= 200;
 		PrefsDataManager.SaveDidGetEnergyBar();
+		PersistentSingleton<DataManager>.Instance.NumCoin -= 200;
 
 		Singleton<GUIManager>.Instance.DoEnergyBarCountUpAnimation();
 		Singleton<GUIManager>.Instance.DoCoinCountDownAnimation ();
