@@ -54,7 +54,7 @@ public class Host
 		Engine.Step();
 	}
 
-	/// <summary>The object in that field of the live instance of Class (or, where no field has that name, the child of that name).</summary>
+	/// <summary>The object in that field of the live instance of Class; a name that is no field is a child of that name.</summary>
 	public GameObject Find(string classDotField)
 	{
 		var parts = classDotField.Split('.');
@@ -65,11 +65,9 @@ public class Host
 		foreach (var name in parts.Skip(1))
 		{
 			var f = value.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
-			// A button no field names (e.g. a window's back button): the child of that name.
-			var child = f == null ? (value as Component)?.transform.Find(name) ?? (value as GameObject)?.transform.Find(name) : null;
-			if (child != null) { value = child.gameObject; continue; }
-			if (f == null) throw new ArgumentException("no field " + name + " in " + value.GetType().Name);
-			value = f.GetValue(value);
+			var child = f == null ? ((value as GameObject)?.transform ?? (value as Component)?.transform)?.Find(name) : null;
+			if (f == null && child == null) throw new ArgumentException("no field or child " + name + " in " + value.GetType().Name);
+			value = f != null ? f.GetValue(value) : child.gameObject;
 		}
 		return value as GameObject ?? (value as Component)?.gameObject ?? throw new InvalidOperationException(classDotField + " is empty");
 	}
