@@ -116,7 +116,7 @@ public class Host
 		var banners = GoogleMobileAds.Api.BannerView.StandInBanners;
 		for (int i = 0; i < banners.Count; i++)
 		{
-			string state = "banner " + banners[i].StandInAdUnitId + ": " + (banners[i].StandInDestroyed ? "destroyed" : banners[i].StandInShown ? "shown" : "hidden");
+			string state = "banner " + (i + 1) + " " + banners[i].StandInAdUnitId + ": " + (banners[i].StandInDestroyed ? "destroyed" : banners[i].StandInShown ? "shown" : "hidden");
 			if (i == bannerStates.Count) bannerStates.Add(null);
 			if (bannerStates[i] != state) lines.Add(state);
 			bannerStates[i] = state;
