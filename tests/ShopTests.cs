@@ -113,6 +113,40 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void AClearThatBringsCoinsToThePriceMakesTheMapSuggestTheShop()
+	{
+		// The prefs tool saves stages 0-1 cleared, 190 coins and no bar ever bought. The footer banner hides for the clear.
+		Start("920_PlayerPrefsTool");
+		host.Tap("PlayerPrefsTool.steppers.Increase1");
+		host.Tap("PlayerPrefsTool.SaveButton");
+		Boot();
+		ClosePopup();
+		host.Wait(2);
+		host.Swipe("downright");
+		host.Wait(1.5f);
+		host.Tap("GUIManager.GoStageButton");
+		host.Wait(1.5f);
+		host.Tap("StageConfirmWindow.YesButton");
+		host.Wait(4);
+		foreach (var s in new[] { "downright", "downright", "downleft", "downleft" }) { host.Swipe(s); host.Wait(0.8f); }
+		Assert.True(Engine.RunUntil(() => Shows("Stage3 Cleared!"), 5), "clear");
+		var footer = BannerView.StandInBanners[0];
+		Assert.False(footer.StandInShown);
+		host.Wait(12);
+		host.Tap("StageClearWindow.StageSelectButton");
+		host.Wait(3);
+		ClosePopup();
+		Assert.True(Engine.RunUntil(() => Shows(Localizer.GetLocalizedString(LocalizeKeys.WordFillSuggestBuyEnergyBar1)), 6), "suggest");
+		Assert.True(DataManager.Instance.NumCoin >= Const.PRICE_ENERGYBAR5_WITH_COIN);
+		Assert.True(footer.StandInShown);
+	}
+
+	void ClosePopup()
+	{
+		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) host.Tap("GUIManager.WordPopup");
+	}
+
+	[Fact]
 	public void FooterBannerIsShownOnTheMap()
 	{
 		BootWithCoins(0);
