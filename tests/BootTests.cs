@@ -33,13 +33,7 @@ public class BootTests : GameTest
 	[Fact]
 	public void MissingLevelFileStopsTheBoot()
 	{
-		string data = Path.Combine(SaveDir, "data");
-		foreach (var file in Directory.GetFiles("../../../../src/Resources", "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(data, "Resources", Path.GetRelativePath("../../../../src/Resources", file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to);
-		}
+		string data = CopyData();
 		File.Delete(Path.Combine(data, "Resources", "Levels", "017.json"));
 		Start(dataPath: data);
 		host.Wait(3);

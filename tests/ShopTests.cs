@@ -124,11 +124,8 @@ public class ShopTests : GameTest
 		host.Wait(2);
 		host.Swipe("downright");
 		host.Wait(1.5f);
-		host.Tap("GUIManager.GoStageButton");
-		host.Wait(1.5f);
-		host.Tap("StageConfirmWindow.YesButton");
-		host.Wait(4);
-		foreach (var s in new[] { "downright", "downright", "downleft", "downleft" }) { host.Swipe(s); host.Wait(0.8f); }
+		EnterStage();
+		Roll("downright", "downright", "downleft", "downleft");
 		Assert.True(Engine.RunUntil(() => Shows("Stage3 Cleared!"), 5), "clear");
 		var footer = BannerView.StandInBanners[0];
 		Assert.False(footer.StandInShown);
@@ -139,11 +136,6 @@ public class ShopTests : GameTest
 		Assert.True(Engine.RunUntil(() => Shows(Localizer.GetLocalizedString(LocalizeKeys.WordFillSuggestBuyEnergyBar1)), 6), "suggest");
 		Assert.True(DataManager.Instance.NumCoin >= Const.PRICE_ENERGYBAR5_WITH_COIN);
 		Assert.True(footer.StandInShown);
-	}
-
-	void ClosePopup()
-	{
-		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) host.Tap("GUIManager.WordPopup");
 	}
 
 	[Fact]

@@ -16,53 +16,22 @@ public class StageTests : GameTest
 	/// <summary>A copy of the data folder whose stage 0 is the given one-row level.</summary>
 	string Level(int[] row, string missions, int limit)
 	{
-		string src = "../../../../src/Resources", data = Path.Combine(SaveDir, "data");
-		foreach (var file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(data, "Resources", Path.GetRelativePath(src, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to, true);
-		}
+		string data = CopyData();
 		File.WriteAllText(Path.Combine(data, "Resources", "Levels", "000.json"),
 			"{\"field\":[[" + string.Join(",", row) + "]],\"missions\":[" + missions + "],\"limit\":" + limit + "}");
 		return data;
 	}
 
-	/// <summary>Boots to the map as a new process would: the clear's one-shot flags (statics) start unset.</summary>
-	void Launch(string data = null)
-	{
-		StageDataManager.IsNeedIndicatorAnimation = StageDataManager.IsClearLockedStage = StageDataManager.IsRenewHighScore = false;
-		Start(dataPath: data);
-		Assert.True(Engine.RunUntil(() => Loaded("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
-		host.Wait(6);
-	}
-
 	/// <summary>Boots, closes the first-play talk, rolls onto stage 1 on the map and starts it with Yes.</summary>
 	Host PlayFirstStage(string data = null)
 	{
-		Launch(data);
+		Boot(data);
 		ClosePopup();
 		host.Wait(1);
 		host.Swipe("downright");
 		host.Wait(1);
-		host.Tap("GUIManager.GoStageButton");
-		host.Wait(1.5f);
-		Assert.True(Loaded("210_StageConfirmWindow"));
-		host.Tap("StageConfirmWindow.YesButton");
-		host.Wait(4);
-		ClosePopup();
-		host.Wait(0.5f);
+		EnterStage();
 		return host;
-	}
-
-	void ClosePopup()
-	{
-		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) host.Tap("GUIManager.WordPopup");
-	}
-
-	void Roll(params string[] swipes)
-	{
-		foreach (var s in swipes) { host.Swipe(s); host.Wait(0.8f); }
 	}
 
 	static string Moves { get { return GUIManager.Instance.MoveCounter.CounterLabel.text; } }
@@ -76,7 +45,7 @@ public class StageTests : GameTest
 	[Fact]
 	public void MapRollsAlongThePathPinShowsStageLockedStageRefusesMonolithSpeaks()
 	{
-		Launch();
+		Boot();
 		ClosePopup();
 		host.Wait(1);
 		var pin = GUIManager.Instance.StageIndicator.ListContents;
@@ -149,7 +118,7 @@ public class StageTests : GameTest
 		Roll("downright", "downright");
 		host.Wait(1);
 		Assert.True(Loaded("500_StageClearWindow"));
-		Launch(); // the save survives a restart
+		Boot(); // the save survives a restart
 		host.Wait(2);
 		var pin = GUIManager.Instance.StageIndicator.ListContents;
 		host.Swipe("downright");

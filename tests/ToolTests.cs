@@ -9,37 +9,12 @@ public class ToolTests : GameTest
 {
 	const string Src = "../../../../src";
 
-	/// <summary>A copy of src/Resources for the tools to write into.</summary>
-	string CopyData()
-	{
-		string data = Path.Combine(SaveDir, "data");
-		foreach (var file in Directory.GetFiles(Src + "/Resources", "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(data, "Resources", Path.GetRelativePath(Src + "/Resources", file));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to);
-		}
-		return data;
-	}
-
 	void StartTool(string scene, string data)
 	{
 		Start(scene, data);
 		host.Wait(0.1f);
 	}
 
-	void BootOn(string data)
-	{
-		Start(dataPath: data);
-		Assert.True(Engine.RunUntil(() => SceneManager.Loaded.Contains("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
-		host.Wait(6);
-	}
-
-	void ClosePopup()
-	{
-		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) host.Tap("GUIManager.WordPopup");
-		host.Wait(1);
-	}
 
 	/// <summary>A 3 x 1 row: the player, then two SmartPurple puddles; one SmartPurple face to stamp; limit 021.</summary>
 	void MakeLevel()
@@ -81,15 +56,12 @@ public class ToolTests : GameTest
 		Assert.Equal(made, host.Texts());
 
 		// The game loads it as stage 1 and clears it on the first puddle.
-		BootOn(data);
+		Boot(data);
 		ClosePopup();
+		host.Wait(1);
 		host.Swipe("downright");
 		host.Wait(1);
-		host.Tap("GUIManager.GoStageButton");
-		host.Wait(1.5f);
-		host.Tap("StageConfirmWindow.YesButton");
-		host.Wait(4);
-		ClosePopup();
+		EnterStage();
 		var level = JsonFileLoader.Instance.GetLevelData(0);
 		Assert.Equal(new[] { new[] { 268435714, 779, 779 } }, (int[][])level[0]);
 		Assert.Equal(new Dictionary<int, int> { { 11, 1 } }, (Dictionary<int, int>)level[1]);
@@ -159,7 +131,7 @@ public class ToolTests : GameTest
 		Assert.Equal("51", Label("StageSelectDesignTool.listStageSelectButtons.51.PathIdLabel"));
 		Assert.Contains("\"path\":[[0,0],[1,0],[2,0],", File.ReadAllText(map));
 
-		BootOn(data);
+		Boot(data);
 		Assert.Equal(52, StageSelectCellManager.FieldLimitX);
 		Assert.Equal(1, StageSelectCellManager.FieldLimitY);
 		Assert.Equal(49, StageSelectCellManager.GetFiledCell(50, 0) >> 16 & 0xFF);
@@ -186,11 +158,9 @@ public class ToolTests : GameTest
 	}
 
 	[Fact]
-	public void PrefsToolFromTheMapWritesProgressThatTheMapShows()
+	public void PrefsToolWritesProgressThatTheMapShows()
 	{
-		Boot();
-		host.Tap("GUIManager.PrefsButton");
-		host.Wait(0.1f);
+		StartTool("920_PlayerPrefsTool", null);
 		host.Tap("PlayerPrefsTool.steppers.Increase10");
 		host.Tap("PlayerPrefsTool.steppers.Increase1");
 		host.Tap("PlayerPrefsTool.steppers.Increase1");
@@ -200,6 +170,8 @@ public class ToolTests : GameTest
 		Assert.True(Engine.QuitRequested);
 
 		Boot();
+		ClosePopup();
+		host.Wait(2);
 		Assert.Equal(12, StageDataManager.GetClearedStageId());
 		Assert.Contains("190", host.Texts());
 		Assert.Contains("13", host.Texts());

@@ -18,9 +18,7 @@ public class WindowTests : GameTest
 	/// <summary>Boots into the map (its intro over); the first launch's talk is tapped away.</summary>
 	Host Launch()
 	{
-		Start();
-		Until(() => SceneManager.Loaded.Contains("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10, "boot");
-		host.Wait(6);
+		Boot();
 		ClosePopup();
 		host.Wait(1);
 		return host;
@@ -39,19 +37,6 @@ public class WindowTests : GameTest
 			StageDataManager.OnGameClear(1);
 		}
 		DataManager.Instance.NumEnergyBar = energyBars;
-		StageDataManager.IsClearLockedStage = StageDataManager.IsNeedIndicatorAnimation = StageDataManager.IsRenewHighScore = false;
-	}
-
-	/// <summary>From the map: the go button, the confirm window's Yes, and the stage's opening talk closed.</summary>
-	void EnterStage()
-	{
-		host.Tap("GUIManager.GoStageButton");
-		Until(() => SceneManager.Loaded.Contains(Confirm), 3, "confirm window");
-		host.Wait(1);
-		host.Tap("StageConfirmWindow.YesButton");
-		host.Wait(4);
-		ClosePopup();
-		host.Wait(0.5f);
 	}
 
 	/// <summary>A fresh game on stage 1 (level 000: four cells in a row, a puddle on the third, 7 moves).</summary>
@@ -63,15 +48,6 @@ public class WindowTests : GameTest
 		EnterStage();
 	}
 
-	void ClosePopup()
-	{
-		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) { host.Tap("GUIManager.WordPopup"); host.Wait(0.3f); }
-	}
-
-	void Roll(params string[] swipes)
-	{
-		foreach (var s in swipes) { host.Swipe(s); host.Wait(0.8f); }
-	}
 
 	/// <summary>Level 000 cleared with 5, 3 or 1 moves left: three, two or one star.</summary>
 	void ClearStage1(int stars)
