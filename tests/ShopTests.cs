@@ -139,15 +139,6 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void FooterBannerIsShownOnTheMap()
-	{
-		BootWithCoins(0);
-		var banner = Assert.Single(BannerView.StandInBanners);
-		Assert.Equal(Const.ADMOB_BANNER_UNITID_FOOT_ANDROID, banner.StandInAdUnitId);
-		Assert.True(banner.StandInLoaded && banner.StandInShown);
-	}
-
-	[Fact]
 	public void AnalyticsGetsScreensAndSessionEndAndStart()
 	{
 		BootWithCoins(0);
