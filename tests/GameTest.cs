@@ -32,6 +32,18 @@ public abstract class GameTest : IDisposable
 		return host;
 	}
 
+	/// <summary>Boots, closes the first-play talk, rolls onto stage 1 on the map and starts it with Yes.</summary>
+	protected Host PlayFirstStage(string dataPath = null)
+	{
+		Boot(dataPath);
+		ClosePopup();
+		host.Wait(1);
+		host.Swipe("downright");
+		host.Wait(1);
+		EnterStage();
+		return host;
+	}
+
 	/// <summary>A copy of src/Resources in the save folder, for a test that changes the data.</summary>
 	protected string CopyData()
 	{

@@ -22,18 +22,6 @@ public class StageTests : GameTest
 		return data;
 	}
 
-	/// <summary>Boots, closes the first-play talk, rolls onto stage 1 on the map and starts it with Yes.</summary>
-	Host PlayFirstStage(string data = null)
-	{
-		Boot(data);
-		ClosePopup();
-		host.Wait(1);
-		host.Swipe("downright");
-		host.Wait(1);
-		EnterStage();
-		return host;
-	}
-
 	static string Moves { get { return GUIManager.Instance.MoveCounter.CounterLabel.text; } }
 
 	static string Chip(int i) { return GUIManager.Instance.ListUIFillMissions[i].FilledCountLabel.text; }

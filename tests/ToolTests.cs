@@ -56,12 +56,7 @@ public class ToolTests : GameTest
 		Assert.Equal(made, host.Texts());
 
 		// The game loads it as stage 1 and clears it on the first puddle.
-		Boot(data);
-		ClosePopup();
-		host.Wait(1);
-		host.Swipe("downright");
-		host.Wait(1);
-		EnterStage();
+		PlayFirstStage(data);
 		var level = JsonFileLoader.Instance.GetLevelData(0);
 		Assert.Equal(new[] { new[] { 268435714, 779, 779 } }, (int[][])level[0]);
 		Assert.Equal(new Dictionary<int, int> { { 11, 1 } }, (Dictionary<int, int>)level[1]);

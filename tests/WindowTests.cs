@@ -39,17 +39,7 @@ public class WindowTests : GameTest
 		DataManager.Instance.NumEnergyBar = energyBars;
 	}
 
-	/// <summary>A fresh game on stage 1 (level 000: four cells in a row, a puddle on the third, 7 moves).</summary>
-	void PlayStage1()
-	{
-		Launch();
-		host.Swipe("downright");
-		host.Wait(1);
-		EnterStage();
-	}
-
-
-	/// <summary>Level 000 cleared with 5, 3 or 1 moves left: three, two or one star.</summary>
+	/// <summary>Level 000 (four cells in a row, a puddle on the third, 7 moves) cleared with 5, 3 or 1 moves left: three, two or one star.</summary>
 	void ClearStage1(int stars)
 	{
 		if (stars == 2) Roll("downright", "upleft");
@@ -85,7 +75,7 @@ public class WindowTests : GameTest
 	[Fact]
 	public void ClearWindowShowsStarsPaysFirstThreeStarBonusAndGoesBackToTheMap()
 	{
-		PlayStage1();
+		PlayFirstStage();
 		ClearStage1(3);
 		var window = Object.FindObjectOfType<StageClearWindow>();
 		Assert.True(window.Star1.activeSelf && window.Star2.activeSelf && window.Star3.activeSelf);
@@ -234,7 +224,7 @@ public class WindowTests : GameTest
 	[Fact]
 	public void GameOverWindowShowsTheReasonFaceUpAndRetries()
 	{
-		PlayStage1();
+		PlayFirstStage();
 		LoseStage1();
 		var window = Object.FindObjectOfType<GameOverWindow>();
 		Assert.Equal(LocalizeKeys.GameOverReasonNoMove, window.ReasonLabel.GetComponent<Localizer>().LabelKey);
@@ -260,7 +250,7 @@ public class WindowTests : GameTest
 	[Fact]
 	public void GameOverWindowSharesPaysTheVideoAndGoesBackToTheMap()
 	{
-		PlayStage1();
+		PlayFirstStage();
 		LoseStage1();
 		host.Tap("GameOverWindow.ShareButton");
 		host.Wait(0.5f);
@@ -283,7 +273,7 @@ public class WindowTests : GameTest
 	[Fact]
 	public void PauseWindowAsksBeforeRetryOrLeavingAndCloses()
 	{
-		PlayStage1();
+		PlayFirstStage();
 		Assert.False(GUIManager.Instance.WhistleButton.gameObject.activeSelf); // stage 4 not cleared yet
 		Roll("downright");
 		Assert.Equal("6", Moves);
