@@ -14,18 +14,13 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return gameObjectField; } internal set { gameObjectField = value; } }
 		public Transform transform { get { return gameObjectField.transform; } }
-		public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return gameObjectField.CompareTag(t); }
-		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -51,7 +46,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
 		internal Coroutine StartCoroutine(IEnumerator routine, string methodName)
@@ -76,23 +70,7 @@ namespace UnityEngine
 			return StartCoroutine(routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { foreach (var co in coroutines.Where(c => c.methodName == methodName).ToList()) co.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (var co in coroutines.Where(c => c.root == routine).ToList()) co.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopAllCoroutines() { foreach (var co in coroutines.ToList()) co.Stop(); }
-
-		public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(p => p.Key == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(p => p.Key == methodName); }
-
-		internal void RunInvokes()
-		{
-			foreach (var p in invokes.Where(p => p.Value <= Time.time + 1e-5f).ToList())
-			{
-				invokes.Remove(p);
-				Messages.Call(this, p.Key);
-			}
-		}
+		internal void StopAllCoroutines() { foreach (var co in coroutines.ToList()) co.Stop(); }
 	}
 
 	public class YieldInstruction { }
@@ -110,7 +88,6 @@ namespace UnityEngine
 	{
 		internal enum Phase { Now, Update, EndOfFrame }
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		Phase waitPhase = Phase.Update;
@@ -121,7 +98,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			this.owner = owner;
-			root = routine;
 			this.methodName = methodName;
 			stack.Push(routine);
 		}

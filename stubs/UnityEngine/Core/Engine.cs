@@ -77,7 +77,6 @@ namespace UnityEngine
 			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "Update");
 			foreach (var mb in Live().OfType<MonoBehaviour>())
 			{
-				mb.RunInvokes();
 				foreach (var co in mb.coroutines.ToList()) co.Resume(Coroutine.Phase.Update);
 			}
 			Raise(PostUpdate);
@@ -127,11 +126,8 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float timeScale = 1f;
-		public static int frameCount { get; private set; }
-		internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
-		internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
+		internal static void Reset() { time = 0; deltaTime = 0; }
+		internal static void Advance(float dt) { deltaTime = dt; time += dt; }
 	}
 
 	/// <summary>Mouse / touch state, set by the host before each frame.</summary>
@@ -140,7 +136,6 @@ namespace UnityEngine
 		static bool held, wasHeld;
 		public static Vector3 mousePosition { get; private set; }
 		public static bool multiTouchEnabled = true;
-		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
 		/// <summary>The host's pointer for the next frame (stand-in's own API).</summary>
 		public static void SetPointer(Vector2 position, bool pressed)
@@ -148,15 +143,14 @@ namespace UnityEngine
 			mousePosition = new Vector3(position.x, position.y, 0);
 			held = pressed;
 		}
-		public static void SetKey(KeyCode key, bool pressed) { if (pressed) keys.Add(key); else keys.Remove(key); }
 
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
+		/// <summary>The host has a pointer and no keyboard.</summary>
+		public static bool GetKey(KeyCode key) { return false; }
 		internal static void EndFrame() { wasHeld = held; }
-		internal static void Reset() { held = wasHeld = false; mousePosition = Vector3.zero; keys.Clear(); }
+		internal static void Reset() { held = wasHeld = false; mousePosition = Vector3.zero; }
 	}
 
 	public static class Screen
@@ -180,7 +174,6 @@ namespace UnityEngine
 			get { return CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ja" ? SystemLanguage.Japanese : SystemLanguage.English; }
 		}
 		public static int targetFrameRate = -1;
-		public static bool isPlaying { get { return true; } }
 		/// <summary>Addresses opened, in order (stand-in's record for the host).</summary>
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static void OpenURL(string url) { OpenedURLs.Add(url); }
@@ -204,14 +197,9 @@ namespace UnityEngine
 			if (logger.logEnabled) Output.WriteLine(kind + message);
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
 		/// <summary>Exceptions are always written: a script's throw must not pass unseen.</summary>
 		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); Exceptions.Add(e); }
 		/// <summary>Exceptions thrown inside scripts' messages and coroutines (stand-in's record).</summary>

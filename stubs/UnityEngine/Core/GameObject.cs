@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		internal bool isAsset;
 		internal string scene;
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false, false)
@@ -90,17 +88,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			foreach (var go in SelfAndDescendants())
-				if (includeInactive || go.activeInHierarchy)
-				{
-					var c = go.GetComponent(typeof(T));
-					if (c != null) return (T)(object)c;
-				}
-			return default(T);
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -116,13 +103,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-		public void SendMessage(string methodName) { foreach (var c in components.ToArray()) Messages.Call(c, methodName); }
-
-		public static GameObject Find(string name)
-		{
-			return World.AllObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
-		}
 
 		internal List<GameObject> SelfAndDescendants()
 		{

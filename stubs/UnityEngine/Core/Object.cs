@@ -33,13 +33,9 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, position, rotation); }
 
 		static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
 		{
@@ -67,7 +63,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			World.QueueDestroy(obj, Time.time + t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -166,8 +161,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject(source.name, source.transform is RectTransform, true);
 			go.activeSelfField = source.activeSelf;
-			go.tag = source.tag;
-			go.layer = source.layer;
 			map[source] = go;
 			map[source.transform] = go.transform;
 			go.transform.CopyLocal(source.transform);

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public Transform parent { get { return parentField; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
@@ -37,9 +36,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -117,18 +113,12 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() { return parentField == null ? World.Roots.IndexOf(gameObject) : parentField.children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
 			if (parentField == null) return;
 			parentField.children.Remove(this);
-			parentField.children.Insert(Math.Max(0, Math.Min(index, parentField.children.Count)), this);
+			parentField.children.Add(this);
 		}
-		public void SetAsLastSibling() { if (parentField != null) SetSiblingIndex(parentField.children.Count); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void Translate(Vector3 v) { localPositionField += localRotationField * v; }
-		public void Rotate(Vector3 euler) { localRotationField = localRotationField * Quaternion.Euler(euler); }
 	}
 
 	public class RectTransform : Transform
