@@ -59,8 +59,7 @@ public class Host
 	public GameObject Find(string classDotField)
 	{
 		var parts = classDotField.Split('.');
-		var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-			.FirstOrDefault(t => t.Name == parts[0] && typeof(Component).IsAssignableFrom(t)) ?? throw new ArgumentException("no class " + parts[0]);
+		var type = Wiring.ComponentType(parts[0]) ?? throw new ArgumentException("no class " + parts[0]);
 		var live = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault() ?? throw new InvalidOperationException("no live " + parts[0]);
 		object value = live;
 		foreach (var name in parts.Skip(1))

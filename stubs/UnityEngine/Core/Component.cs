@@ -205,9 +205,8 @@ namespace UnityEngine
 		/// <summary>The object's active-in-hierarchy state changed: Awake / OnEnable or OnDisable down the tree.</summary>
 		public static void ActivationChanged(GameObject go, bool active)
 		{
-			foreach (var o in go.SelfAndDescendants().ToList())
+			foreach (var o in go.SelfAndDescendants())
 			{
-				if (o != go && !o.activeSelf) continue;
 				if (!IsUnder(o, go)) continue;
 				foreach (var c in o.components.ToArray())
 				{

@@ -65,28 +65,34 @@ namespace UnityEngine
 		{
 			Time.Advance(FrameTime);
 			Raise(PreUpdate);
-			var live = Live();
-			foreach (var c in live) if (IsRunning(c)) Messages.Call(c, "FixedUpdate");
-			live = Live();
-			foreach (var c in live)
+			foreach (var c in Live()) if (IsRunning(c)) Messages.Call(c, "FixedUpdate");
+			foreach (var c in Live())
 				if (IsRunning(c) && !c.started)
 				{
 					c.started = true;
 					Messages.Call(c, "Start");
 				}
-			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "Update");
-			foreach (var mb in Live().OfType<MonoBehaviour>())
-			{
-				foreach (var co in mb.coroutines.ToList()) co.Resume(Coroutine.Phase.Update);
-			}
+			Send("Update");
+			Resume(Coroutine.Phase.Update);
 			Raise(PostUpdate);
-			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "LateUpdate");
-			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, "OnGUI");
-			foreach (var mb in Live().OfType<MonoBehaviour>())
-				foreach (var co in mb.coroutines.ToList()) co.Resume(Coroutine.Phase.EndOfFrame);
+			Send("LateUpdate");
+			Send("OnGUI");
+			Resume(Coroutine.Phase.EndOfFrame);
 			World.ProcessDestroyQueue();
 			SceneManagement.SceneManager.ProcessLoads();
 			Input.EndFrame();
+		}
+
+		/// <summary>A message to every running component that has started.</summary>
+		static void Send(string message)
+		{
+			foreach (var c in Live()) if (IsRunning(c) && c.started) Messages.Call(c, message);
+		}
+
+		static void Resume(Coroutine.Phase phase)
+		{
+			foreach (var mb in Live().OfType<MonoBehaviour>())
+				foreach (var co in mb.coroutines.ToList()) co.Resume(phase);
 		}
 
 		/// <summary>Each handler on its own: a throw is logged, as Unity logs one from a script's Update.</summary>

@@ -38,8 +38,6 @@ namespace UnityEngine
 		{
 			get { return !destroyed && !isAsset && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		/// <summary>Active, live, and not an asset held by Resources.</summary>
-		internal bool Live { get { return activeInHierarchy; } }
 
 		public void SetActive(bool value)
 		{

@@ -32,12 +32,12 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate(Object original) { return Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, position, rotation); }
+		public static Object Instantiate(Object original) { return Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
-		static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -49,7 +49,6 @@ namespace UnityEngine
 			}
 			GameObject made = Copier.CopyTree(source, out var map);
 			made.name = source.name + "(Clone)";
-			if (parent != null) made.transform.SetParent(parent, false);
 			if (position.HasValue) made.transform.position = position.Value;
 			if (rotation.HasValue) made.transform.rotation = rotation.Value;
 			World.Register(made, World.ActiveScene);
@@ -199,7 +198,7 @@ namespace UnityEngine
 		{
 			foreach (var f in SerializedFields(from.GetType()))
 			{
-				if (IsEngineType(f.DeclaringType) && f.DeclaringType.Namespace == "UnityEngine" && (f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Behaviour))) continue;
+				if (f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Behaviour)) continue;
 				f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
 			}
 			if (to is Behaviour b) b.enabledField = ((Behaviour)from).enabledField;
@@ -210,7 +209,7 @@ namespace UnityEngine
 			if (value == null || depth > 8) return value;
 			if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
 			Type t = value.GetType();
-			if (t.IsPrimitive || t.IsEnum || value is string || t.IsValueType) return value;
+			if (t.IsValueType || value is string) return value;
 			if (value is Delegate d)
 			{
 				var calls = d.GetInvocationList();
