@@ -158,6 +158,7 @@ public class MenuTests : GameTest
 		var window = Object.FindObjectOfType<HintWindow>();
 		var cells = window.ListHintCell;
 		Assert.True(Shows("Swipe diagonally to roll the cube one square."));
+		Assert.Single(GAManager.Instance.googleAnalytics.StandInScreens, s => s == GAManager.GA_SCREEN_HINT);
 
 		host.Tap("HintWindow.ListHintCell0");
 		host.Wait(1);
