@@ -36,7 +36,7 @@ public static class Program
 					case "pause": Engine.Pause(true); break;
 					case "resume": Engine.Pause(false); break;
 					case "screen": break;
-					case "quit": return 0;
+					case "quit": Application.Quit(); return 0;
 					default: Console.WriteLine("unknown command: " + parts[0]); continue;
 				}
 			}

@@ -54,6 +54,10 @@ public class ToolTests : GameTest
 		Assert.DoesNotContain("Puddle", host.Texts());
 		host.Tap("LevelDesignTool.LoadButton");
 		Assert.Equal(made, host.Texts());
+		// The saved file number is kept on quit for the next start.
+		Application.Quit();
+		StartTool("000_LevelDesignTool", data);
+		Assert.Equal("000", Label("LevelDesignTool.FileIndexLabel"));
 
 		// The game loads it as stage 1 and clears it on the first puddle.
 		PlayFirstStage(data);
@@ -85,6 +89,7 @@ public class ToolTests : GameTest
 		Assert.DoesNotContain("11, 1011, SmartPurple", host.Texts());
 		// Growing on the left and top shifts the cells; shrinking on the left drops the first column.
 		host.Tap("LevelDesignTool.AddLeftButton");
+		host.Tap("LevelDesignTool.CellFillMode.TypeToggle3");
 		host.Tap("LevelDesignTool.AddTopButton");
 		host.Tap("LevelDesignTool.RemoveLeftButton");
 		Assert.Equal("3", host.Find("LevelDesignTool.inputCellWidth").GetComponent<UnityEngine.UI.InputField>().text);
@@ -92,6 +97,7 @@ public class ToolTests : GameTest
 		Assert.Equal(6, host.Find("LevelDesignTool.CellButtonHolder").transform.childCount);
 		Assert.Equal("Player", Label("LevelDesignTool.listCellButtons.5.OptionLabel"));
 		Assert.Equal("0", Label("LevelDesignTool.listCellButtons.4.BinaryLabel"));
+		Assert.Equal("1", Label("LevelDesignTool.listCellButtons.0.BinaryLabel"));
 	}
 
 	[Fact]
@@ -150,6 +156,14 @@ public class ToolTests : GameTest
 		Assert.Equal("1", Label("StageSelectDesignTool.listStageSelectButtons.12.PathIdLabel"));
 		Assert.Equal("2", Label("StageSelectDesignTool.listStageSelectButtons.13.PathIdLabel"));
 		Assert.Equal((1 << 16 | 4100).ToString(), Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
+		// Growing on the left and top shifts the cells; clearing the path empties them.
+		host.Tap("StageSelectDesignTool.AddLeftButton");
+		host.Tap("StageSelectDesignTool.AddTopButton");
+		host.Tap("StageSelectDesignTool.RemoveRightButton");
+		Assert.Equal(60, host.Find("StageSelectDesignTool.StageSelectButtonHolder").transform.childCount);
+		Assert.Equal("4097", Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
+		host.Tap("StageSelectDesignTool.ClearPathButton");
+		Assert.Equal("0", Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
 	}
 
 	[Fact]

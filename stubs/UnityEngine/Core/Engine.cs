@@ -121,10 +121,12 @@ namespace UnityEngine
 			foreach (var c in Live()) Messages.Call(c, "OnApplicationPause", paused);
 		}
 
+		/// <summary>As Unity quits: OnApplicationQuit to every live component, then every live object disabled and destroyed.</summary>
 		internal static void Quit()
 		{
 			foreach (var c in Live()) Messages.Call(c, "OnApplicationQuit");
 			QuitRequested = true;
+			foreach (var root in World.Roots.ToArray()) World.DestroyNow(root);
 		}
 	}
 
