@@ -20,12 +20,14 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Boots as a new process would (the clear's one-shot flags, statics, start unset) and runs until the main scene
-	/// has made the stage-select map and its intro is over.
+	/// Boots as a new process would (the clear's one-shot flags and the sound switches, statics, at their start) and
+	/// runs until the main scene has made the stage-select map and its intro is over.
 	/// </summary>
 	protected Host Boot(string dataPath = null)
 	{
 		StageDataManager.IsNeedIndicatorAnimation = StageDataManager.IsClearLockedStage = StageDataManager.IsRenewHighScore = false;
+		AudioPlayer.SetBgmEnable(true);
+		AudioPlayer.SetSeEnable(true);
 		Start(dataPath: dataPath);
 		Assert.True(Engine.RunUntil(() => SceneManager.Loaded.Contains("400_GameMainScene") && AppDataLoader.Instance.IsDataLoaded(), 10), "boot");
 		host.Wait(6);
@@ -60,7 +62,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Taps the word popup until it has closed.</summary>
 	protected void ClosePopup()
 	{
-		for (int i = 0; i < 10 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) { host.Tap("GUIManager.WordPopup"); host.Wait(0.3f); }
+		for (int i = 0; i < 15 && GUIManager.Instance.WordPopup.gameObject.activeInHierarchy; i++) { host.Tap("GUIManager.WordPopup"); host.Wait(0.3f); }
 	}
 
 	protected void Roll(params string[] swipes)

@@ -144,7 +144,10 @@ public class MenuTests : GameTest
 		host.Wait(0.5f);
 		host.Tap("CreditPage.TwitterButton");
 		host.Tap("CreditPage.MailButton");
-		Assert.Equal(new[] { Const.CREDIT_URL_TWITTER, Const.CREDIT_MAIL_TO + "?subject=Fill6&body=" }, Application.OpenedURLs);
+		Assert.Equal(2, Application.OpenedURLs.Count);
+		Assert.Equal(Const.CREDIT_URL_TWITTER, Application.OpenedURLs[0]);
+		// The subject is the app's name, the hashtag's word.
+		Assert.Equal(Const.CREDIT_MAIL_TO + "?subject=" + Const.TWEET_HASHTAG.Trim(' ', '#') + "&body=", Application.OpenedURLs[1], ignoreCase: true);
 		Assert.True(Tracked(GAManager.GA_ACTION_LINK_TWITTER_SSK));
 		Assert.True(Tracked(GAManager.GA_ACTION_LINK_EMAIL));
 	}

@@ -40,7 +40,7 @@ public class ShopTests : GameTest
 		OpenShop();
 		host.Tap("ShopWindow.PurchaseWithCoinButton");
 		host.Wait(1);
-		Assert.True(Shows("250"));
+		Assert.Contains("250", host.Texts());
 		Assert.Equal(250, SavedInt(PrefsDataManager.KEY_NUM_COIN));
 		Assert.Equal(5, SavedInt(PrefsDataManager.KEY_NUM_ENERGYBAR));
 		Assert.True(ES2.Load<bool>(PrefsDataManager.KEY_DID_GET_ENERGYBAR));
@@ -94,7 +94,7 @@ public class ShopTests : GameTest
 			host.Tap(buttons[i]);
 			host.Wait(1);
 			Assert.Equal(expected[i], SavedInt(PrefsDataManager.KEY_NUM_ENERGYBAR));
-			Assert.True(Shows(expected[i].ToString()));
+			Assert.Contains(expected[i].ToString(), host.Texts());
 		}
 		Assert.True(ES2.Load<bool>(PrefsDataManager.KEY_DID_GET_ENERGYBAR));
 		Assert.Equal(new[] { "Buy Energybar/Buy With Money1", "Buy Energybar/Buy With Money2", "Buy Energybar/Buy With Money3" },

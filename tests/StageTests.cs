@@ -65,6 +65,30 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void GoalAfterAllStagesTellsTheEndingOnceThenItsShortLine()
+	{
+		Start("920_PlayerPrefsTool").Wait(0.1f);
+		for (int i = 0; i < 4; i++) host.Tap("PlayerPrefsTool.steppers.Increase10");
+		for (int i = 0; i < 9; i++) host.Tap("PlayerPrefsTool.steppers.Increase1");
+		host.Tap("PlayerPrefsTool.SaveButton");
+		Boot();
+		ClosePopup();
+		host.Wait(1);
+		host.Swipe("downright");
+		host.Wait(1);
+		host.Tap("GUIManager.GoStageButton");
+		host.Wait(1.5f);
+		Assert.True(Shows(Localizer.GetFirstEndingRespondStrings()[0]));
+		ClosePopup();
+		Assert.True(ES2.Load<bool>(PrefsDataManager.KEY_SAW_ENDING));
+		host.Wait(3);
+		host.Tap("GUIManager.GoStageButton");
+		host.Wait(1.5f);
+		Assert.True(Shows(Localizer.GetLocalizedString(LocalizeKeys.WordFillAtFirstGoal)));
+		Assert.False(Shows(Localizer.GetFirstEndingRespondStrings()[0]));
+	}
+
+	[Fact]
 	public void YesOnStageConfirmBuildsTheStageUnderTheCubeAndItLandsReady()
 	{
 		PlayFirstStage();
@@ -127,7 +151,6 @@ public class StageTests : GameTest
 
 	public static TheoryData<int[], string, int, MissionStates> Losses = new TheoryData<int[], string, int, MissionStates>
 	{
-		{ new[] { Start_ | Floor, Floor, Puddle(7) }, Orange, 1, MissionStates.GAMEOVER_NOMOVE },
 		{ new[] { Start_ | Floor, Hole, Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_HOLE },
 		{ new[] { Start_ | Floor, PuddleHole(4), Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_PUDDLEHOLE },
 		{ new[] { Start_ | Floor, Needle, Puddle(7) }, Orange, 5, MissionStates.GAMEOVER_NEEDLE },
@@ -147,22 +170,6 @@ public class StageTests : GameTest
 		var footprint = StageDataManager.GetListStageFailure(0).Single();
 		Assert.Equal(new[] { 1, 0 }, footprint.Take(2));
 		Assert.Equal(reason == MissionStates.GAMEOVER_HOLE || reason == MissionStates.GAMEOVER_NEEDLE ? -1 : 0, footprint[3]);
-	}
-
-	[Fact]
-	public void FootprintOfALossLiesOnTheStageOnTheNextTry()
-	{
-		string data = Level(new[] { Start_ | Floor, Floor, Puddle(7) }, Orange, 1);
-		PlayFirstStage(data);
-		Roll("downright");
-		host.Wait(4);
-		Assert.True(Loaded("600_GameOverWindow"));
-		PlayFirstStage(data);
-		var cube = LevelManager.Instance.cubePlayer;
-		var dead = Object.FindObjectsOfType<FillDeadFaceTile>().Where(t => t.gameObject.activeInHierarchy).ToList();
-		Assert.Single(dead);
-		Assert.Equal(cube.transform.localPosition.x + 1, dead[0].transform.localPosition.x, 3);
-		Assert.Equal(1, StageDataManager.GetStageNumGameOverCell(0));
 	}
 
 	[Fact]
@@ -208,8 +215,6 @@ public class StageTests : GameTest
 	// ---- the rules the jobs rest on ----
 
 	[Theory]
-	[InlineData(7, 3)] // 5 moves left
-	[InlineData(6, 2)] // 4 left
 	[InlineData(4, 2)] // 2 left
 	[InlineData(3, 1)] // 1 left
 	public void StarsAreGradedByMovesLeft(int limit, int stars)

@@ -148,7 +148,7 @@ public class WindowTests : GameTest
 		host.Wait(0.5f);
 		Assert.True(File.Exists(Path.Combine(SaveDir, "capture.png")));
 		Assert.Equal(1, SocialConnector.SocialConnector.ShareCount);
-		Assert.EndsWith("#fill6", SocialConnector.SocialConnector.LastText);
+		Assert.EndsWith(Const.TWEET_HASHTAG, SocialConnector.SocialConnector.LastText);
 		Assert.Equal(Path.Combine(SaveDir, "capture.png"), SocialConnector.SocialConnector.LastImagePath.Replace('/', Path.DirectorySeparatorChar));
 
 		TapThroughPopup("StageClearWindow.NextStageButton");
@@ -243,6 +243,9 @@ public class WindowTests : GameTest
 		Assert.Equal(SceneNames.GameMainScene, DataManager.Instance.CurSceneName);
 		host.Wait(3);
 		Assert.Equal("7", Moves);
+		// The loss's footprint lies on the stage where the cube fell.
+		var dead = Object.FindObjectsOfType<FillDeadFaceTile>().Single(t => t.gameObject.activeInHierarchy);
+		Assert.Equal(LevelManager.Instance.cubePlayer.transform.localPosition.x + 1, dead.transform.localPosition.x, 3);
 		Roll("downright");
 		Assert.Equal("6", Moves);
 	}
