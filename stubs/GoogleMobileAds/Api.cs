@@ -6,48 +6,32 @@ namespace GoogleMobileAds.Api
 {
     public enum AdPosition
     {
-        Top,
         Bottom,
     }
 
     public class AdSize
     {
-        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
+        public static readonly AdSize MediumRectangle = new AdSize();
         /// <summary>Full screen width; the height follows the device.</summary>
-        public static readonly AdSize SmartBanner = new AdSize(0, 0);
-
-        readonly int width;
-        readonly int height;
-
-        public AdSize(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdRequest
     {
-        readonly List<string> testDevices;
-
-        AdRequest(List<string> testDevices)
+        AdRequest()
         {
-            this.testDevices = testDevices;
         }
 
         public class Builder
         {
-            readonly List<string> testDevices = new List<string>();
-
             public Builder AddTestDevice(string deviceId)
             {
-                testDevices.Add(deviceId);
                 return this;
             }
 
             public AdRequest Build()
             {
-                return new AdRequest(new List<string>(testDevices));
+                return new AdRequest();
             }
         }
     }
@@ -75,20 +59,14 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
 
-        /// <summary>Stand-in only: the ad unit, and the banner's loaded / shown / destroyed state.</summary>
+        /// <summary>Stand-in only: the ad unit, and the banner's shown / destroyed state.</summary>
         public string StandInAdUnitId { get; private set; }
-        public bool StandInLoaded { get; private set; }
         public bool StandInShown { get; private set; }
         public bool StandInDestroyed { get; private set; }
-
-        readonly AdSize size;
-        readonly AdPosition position;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             StandInAdUnitId = adUnitId;
-            size = adSize;
-            this.position = position;
             StandInBanners.Add(this);
         }
 
@@ -96,7 +74,6 @@ namespace GoogleMobileAds.Api
         {
             if (StandInDestroyed)
                 return;
-            StandInLoaded = true;
             StandInShown = true;
             if (OnAdLoaded != null)
                 OnAdLoaded(this, EventArgs.Empty);

@@ -7,6 +7,6 @@ namespace UnityEngine
         public float pixelsPerUnit { get { return 100f; } }
 
         /// <summary>Its extent in world units; the stand-in's sprites hold no pixels, so it is empty.</summary>
-        public Bounds bounds { get { return new Bounds(Vector3.zero, Vector3.zero); } }
+        public Bounds bounds { get { return new Bounds(Vector3.zero); } }
     }
 }

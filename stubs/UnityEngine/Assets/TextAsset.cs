@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public string text { get; private set; }
 
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
     }
 

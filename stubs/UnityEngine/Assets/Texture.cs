@@ -16,8 +16,6 @@ namespace UnityEngine
         readonly Color[] pixels;
         readonly bool alpha;
 
-        /// <summary>A blank 1 x 1 texture with alpha.</summary>
-        public Texture2D() : this(1, 1, TextureFormat.ARGB32, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;

@@ -16,11 +16,6 @@ namespace UnityEngine
 		public Transform transform { get { return gameObjectField.transform; } }
 
 		public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
 	}
 
 	public class Behaviour : Component

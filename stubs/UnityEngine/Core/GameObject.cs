@@ -18,10 +18,6 @@ namespace UnityEngine
 		{
 			World.Register(this, World.ActiveScene);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool rect, bool detached)
 		{
 			this.name = name;
@@ -52,8 +48,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			if (type == typeof(RectTransform) || typeof(Transform).IsAssignableFrom(type))
 			{
 				if (type == typeof(RectTransform) && !(transform is RectTransform))

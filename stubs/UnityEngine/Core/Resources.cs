@@ -16,8 +16,6 @@ namespace UnityEngine
 			Wiring.Reset();
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
 		/// <summary>A .json / .txt file as a TextAsset, a .wav as an AudioClip, a prefab named in the wiring file; else null.</summary>
 		public static Object Load(string path)
 		{

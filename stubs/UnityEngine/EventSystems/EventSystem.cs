@@ -89,11 +89,7 @@ namespace UnityEngine.EventSystems
 				system = new GameObject("EventSystem").AddComponent<EventSystem>();
 
 			PointerEventData data = new PointerEventData(system);
-			Vector3 p = target.transform.position;
-			data.position = new Vector2(p.x, p.y);
-			data.pressPosition = data.position;
 			data.delta = Vector2.zero;
-			data.clickCount = 1;
 
 			// Press.
 			if (GetEventHandler<UI.Selectable>(target) != system.currentSelectedGameObject)

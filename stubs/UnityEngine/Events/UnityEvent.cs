@@ -7,14 +7,12 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 
 	/// <summary>Listeners are called in the order they were added; a call works on a snapshot,
-	/// so listeners added or removed while it runs take effect from the next call.</summary>
+	/// so listeners added while it runs take effect from the next call.</summary>
 	public class UnityEvent
 	{
 		private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { if (call != null) m_Calls.Add(call); }
-		public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 
 		public void Invoke()
 		{
@@ -28,8 +26,6 @@ namespace UnityEngine.Events
 		private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { if (call != null) m_Calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         English = 10,
         Japanese = 22,
-        Unknown = 42,
     }
 
     public enum KeyCode

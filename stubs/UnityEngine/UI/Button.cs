@@ -10,12 +10,6 @@ namespace UnityEngine.UI
 
 		private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick
-		{
-			get { return m_OnClick; }
-			set { m_OnClick = value; }
-		}
-
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if (!isActiveAndEnabled || !interactable)

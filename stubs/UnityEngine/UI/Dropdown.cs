@@ -23,12 +23,6 @@ namespace UnityEngine.UI
 			set { m_Options = value; }
 		}
 
-		public DropdownEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
-		}
-
 		/// <summary>Kept within the options; a change fires onValueChanged. Ignored while there are no options.</summary>
 		public int value
 		{

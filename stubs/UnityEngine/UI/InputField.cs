@@ -12,12 +12,6 @@ namespace UnityEngine.UI
 		private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 		private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-		public OnChangeEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
-		}
-
 		public SubmitEvent onEndEdit
 		{
 			get { return m_OnEndEdit; }

@@ -12,12 +12,6 @@ namespace UnityEngine.UI
 		private ToggleGroup m_Group;
 		private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
-		public ToggleEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
-		}
-
 		/// <summary>
 		/// A toggle belongs to its group while it is active and enabled. Joining a group while on
 		/// turns the group's other toggles off.
