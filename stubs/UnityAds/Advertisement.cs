@@ -29,25 +29,13 @@ namespace UnityEngine.Advertisements
         /// <summary>Stand-in only, set by a test: the result every Show answers with. Finished after a reset.</summary>
         public static ShowResult StandInNextResult = ShowResult.Finished;
 
-        static readonly List<Action> pending = new List<Action>();
-
         static Advertisement()
         {
-            Engine.PreUpdate += () =>
-            {
-                if (pending.Count == 0)
-                    return;
-                var now = pending.ToArray();
-                pending.Clear();
-                foreach (Action a in now)
-                    a();
-            };
             Engine.Resetting += () =>
             {
                 isInitialized = false;
                 StandInNextResult = ShowResult.Finished;
                 StandInLog.Clear();
-                pending.Clear();
             };
         }
 
@@ -73,7 +61,7 @@ namespace UnityEngine.Advertisements
             StandInLog.Add("ad shown: " + placementId);
             ShowResult result = StandInNextResult;
             if (showOptions != null && showOptions.resultCallback != null)
-                pending.Add(() => showOptions.resultCallback(result));
+                Engine.NextFrame(() => showOptions.resultCallback(result));
         }
     }
 }

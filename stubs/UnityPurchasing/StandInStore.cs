@@ -21,27 +21,13 @@ namespace UnityEngine.Purchasing
         static readonly decimal[] Prices = { 0.99m, 1.99m, 2.99m, 4.99m, 9.99m };
         const string Currency = "USD";
 
-        static readonly List<Action> pending = new List<Action>();
-
         static StandInStore()
         {
-            Engine.PreUpdate += RunPending;
             Engine.Resetting += () =>
             {
                 PayNextPurchase = false;
                 LastAnswer = null;
-                pending.Clear();
             };
-        }
-
-        static void RunPending()
-        {
-            if (pending.Count == 0)
-                return;
-            var now = pending.ToArray();
-            pending.Clear();
-            foreach (Action a in now)
-                a();
         }
 
         internal static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -53,7 +39,7 @@ namespace UnityEngine.Purchasing
                 products.Add(new Product(builder.products[i], new ProductMetadata(price, Currency)));
             }
             var controller = new Controller(listener, new ProductCollection(products));
-            pending.Add(() => listener.OnInitialized(controller, controller));
+            Engine.NextFrame(() => listener.OnInitialized(controller, controller));
         }
 
         class Controller : IStoreController, IExtensionProvider, IAppleExtensions
@@ -70,7 +56,7 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                pending.Add(() =>
+                Engine.NextFrame(() =>
                 {
                     if (PayNextPurchase)
                     {
@@ -93,7 +79,7 @@ namespace UnityEngine.Purchasing
 
             public void RestoreTransactions(Action<bool> callback)
             {
-                pending.Add(() =>
+                Engine.NextFrame(() =>
                 {
                     LastAnswer = "restore: no transactions";
                     callback(true);

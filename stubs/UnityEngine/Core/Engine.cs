@@ -15,6 +15,10 @@ namespace UnityEngine
 		public static event Action PreUpdate;
 		public static event Action PostUpdate;
 		public static bool QuitRequested { get; internal set; }
+		static readonly List<Action> nextFrame = new List<Action>();
+
+		/// <summary>Runs the action at the start of the next frame, as an outside service's answer comes; a reset drops it.</summary>
+		internal static void NextFrame(Action action) { nextFrame.Add(action); }
 
 		/// <summary>A fresh world: all objects gone, the clock at zero, data and save folders set.</summary>
 		public static void Reset(string dataPath = null, string persistentDataPath = null)
@@ -23,6 +27,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			QuitRequested = false;
+			nextFrame.Clear();
 			Debug.logger.logEnabled = true;
 			Application.dataPath = Path.GetFullPath(dataPath ?? FindSourceFolder());
 			Application.persistentDataPath = Path.GetFullPath(persistentDataPath ?? Path.Combine(Path.GetTempPath(), "game-save"));
@@ -65,6 +70,9 @@ namespace UnityEngine
 		{
 			Time.Advance(FrameTime);
 			Raise(PreUpdate);
+			var answers = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (var answer in answers) answer();
 			foreach (var c in Live()) if (IsRunning(c)) Messages.Call(c, "FixedUpdate");
 			foreach (var c in Live())
 				if (IsRunning(c) && !c.started)
