@@ -563,12 +563,14 @@ public class CubeRotator : MonoBehaviour {
 		int cell = StageCellManager.GetCell (cx, cy);
 
 		// After a roll onto a slippery floor, the slide starts only if the next cell holds no
-		// block; cx, cy move one cell ahead and the SLIP branch of Update blends the position
-		// toward it.
+		// block; the player bit and cx, cy move one cell ahead and the SLIP branch of Update
+		// blends the position toward it.
 		if (state == PlayerStates.ROTATE_FOR_SLIP) {
 
 			int nextCell = StageCellManager.GetCell (cx + vx, cy + vy);
 			if ((nextCell & BitFlags.BIT_MASK_CUBE_WITH_VAL) == 0 && (nextCell & BitFlags.BIT_MASK_CUBE_MOVABLE) == 0) {
+				StageCellManager.RemoveFlag (cx, cy, BitFlags.BIT_STAGE_PLAYER);
+				StageCellManager.AddFlag (cx + vx, cy + vy, BitFlags.BIT_STAGE_PLAYER);
 				cx += vx;
 				cy += vy;
 				slipTime = 0;

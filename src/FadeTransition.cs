@@ -63,6 +63,7 @@ public class FadeTransition : MonoBehaviour {
 
 			// 透明になっても投げ続けるので、最終回チェックし、オブジェクトを消す
 			if (fadeCount != 0  && curColor == Color.clear ) {
+				Destroy(tex2d);
 				Destroy(this);
 			}
 

@@ -758,12 +758,12 @@ public class GUIManager : Singleton<GUIManager>
 	{
 		int selectedStageId = DataManager.Instance.GetSelectedStageId();
 
-		// Stage 0 and stage 2 on their first clear keep touch blocked. Their follow-up popups or
+		// Stage 0 and stage 3 on their first clear keep touch blocked. Their follow-up popups or
 		// flows release it instead.
 		if (selectedStageId == 0 && StageDataManager.GetStageNumClearCell(selectedStageId) == 1) { return; }
 
-		// 0 と 2 の時はインディケータアニメーションが終わってもキルタッチ終わらない。
-		if (selectedStageId == 2 && StageDataManager.GetStageNumClearCell(selectedStageId) == 1) { return; }
+		// 0 と 3 の時はインディケータアニメーションが終わってもキルタッチ終わらない。
+		if (selectedStageId == 3 && StageDataManager.GetStageNumClearCell(selectedStageId) == 1) { return; }
 
 		if (!DataManager.Instance.IsShowSuggestPopup)
 		{
@@ -1134,12 +1134,15 @@ public class GUIManager : Singleton<GUIManager>
 		// finished before the camera is borrowed.
 		yield return new WaitForEndOfFrame ();
 
-		// A new 512 x 512 render texture with a 24-bit depth buffer is created on each capture.
+		// A new 512 x 512 render texture with a 24-bit depth buffer is made for each capture and
+		// destroyed with its texture once the file is written.
 		RenderTexture renderTexture = new RenderTexture(512, 512, 24);
 		Texture2D tex2d = ConvertRenderTexToTex2D(renderTexture);
 		byte[] bytes = tex2d.EncodeToPNG();
 		// The file is overwritten on each capture; the callback runs one frame after the write.
 		File.WriteAllBytes(Application.persistentDataPath + "/capture.png", bytes);
+		Destroy(renderTexture);
+		Destroy(tex2d);
 
 		yield return new WaitForEndOfFrame ();
 

@@ -73,7 +73,11 @@ public class GameOverWindow : MonoBehaviour {
 		// Stage ids are zero-based, so id 0 is shown as "Stage1".
 		GameOverLabel.text = "Game Over...\r\nStage" + (DataManager.Instance.GetSelectedStageId () + 1).ToString ();
 		if (Advertisement.isSupported && !Advertisement.isInitialized) {
+#if UNITY_IOS
+			Advertisement.Initialize(Const.UNITY_GAMEID_IOS, Const.IsUnityAdsTestMode);
+#else
 			Advertisement.Initialize(Const.UNITY_GAMEID_ANDROID, Const.IsUnityAdsTestMode);
+#endif
 		}
 		// The first game over overall always gets the same message. After that, poison and needle
 		// get their own messages, and every other reason gets a random one.
@@ -228,8 +232,10 @@ public class GameOverWindow : MonoBehaviour {
 		// The share call reads this file, so it must match where CameraCapture writes the image.
 		var screenFullPath = Application.persistentDataPath + "/capture.png";
 		var url = Const.APP_URL_IOS;
-		// The Android link always replaces the iOS one, so the iOS link is never used.
+		// Elsewhere than on iOS the Android link replaces the iOS one.
+#if !UNITY_IOS
 		url = Const.APP_URL_ANDROID;
+#endif
 		string stageTitle = "Stage" + (DataManager.Instance.GetSelectedStageId () + 1).ToString();
 		string base_str = Localizer.GetLocalizedString (currentKey);
 		// The localized text is a format string; {0} becomes the stage title, e.g. "Stage3".

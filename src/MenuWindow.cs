@@ -103,7 +103,7 @@ public class MenuWindow : MonoBehaviour
 		LanguageTabTransform.DOLocalMoveY(200f, 0.2f).SetDelay(0.15f).SetEase(Ease.OutCubic);
 		CreditTabTransform.DOLocalMoveY(200f, 0.2f).SetDelay(0.25f).SetEase(Ease.OutCubic);
 
-		PageHolderTransform.DOMoveY(0f, 0.4f).SetDelay(0.15f).SetEase(Ease.OutCubic)
+		PageHolderTransform.DOLocalMoveY(-1363f, 0.4f).SetDelay(0.15f).SetEase(Ease.OutCubic)
 		.OnComplete(() => {
 			PersistentSingleton<DataManager>.Instance.SetSceneName (SceneNames.StageSelectScene);
 			UITouchChecker.StartTouchWaiting();

@@ -147,6 +147,7 @@ public class MonolithObject : PoolObject
         FaceAnim.SetBool("IsOpenEye", true);
         FaceSpriteRenderer.DOColor(OpenEyeColor, 0.2f).SetDelay(0.1f);
         // Started by name, so a later StopCoroutine must use the same string.
+        StopCoroutine("WaitForCloseEye");
         StartCoroutine("WaitForCloseEye");
     }
 

@@ -150,9 +150,8 @@ public class RulerManager : Singleton<RulerManager> {
 
 		float delayRate = 0f;
 
-		// The loop stops at i > 0, so listRulerX[0] keeps its old colour. Delays grow by 0.015 s
-		// per line, from the highest x downward.
-		for (int i = listRulerX.Count - 1; i > 0; i--) {
+		// Delays grow by 0.015 s per line, from the highest x downward.
+		for (int i = listRulerX.Count - 1; i >= 0; i--) {
 			GameObject go = listRulerX[i];
 			Ruler ruler = go.GetComponent<Ruler>();
 			ruler.SetColorTween(FillColors.RulerStageGameColor, 1f, delayRate);

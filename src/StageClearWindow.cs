@@ -59,6 +59,7 @@ public class StageClearWindow : MonoBehaviour
 
     private void AllDeactive()
     {
+        StopCoroutine("WaitForShow");
         Star1.SetActive(false);
         Star2.SetActive(false);
         Star3.SetActive(false);
@@ -99,7 +100,11 @@ public class StageClearWindow : MonoBehaviour
         // Initialize the Ads service:
         if (Advertisement.isSupported && !Advertisement.isInitialized)
         {
+#if UNITY_IOS
+            Advertisement.Initialize(Const.UNITY_GAMEID_IOS, Const.IsUnityAdsTestMode);
+#else
             Advertisement.Initialize(Const.UNITY_GAMEID_ANDROID, Const.IsUnityAdsTestMode);
+#endif
         }
 
         currentKey = Localizer.GetRandomStageClearWordKey();
@@ -586,7 +591,11 @@ public class StageClearWindow : MonoBehaviour
     {
         PersistentSingleton<GAManager>.Instance.TrackEvent(GAManager.GA_CATEGORY_TAP, GAManager.GA_ACTION_RATE);
         PersistentSingleton<DataManager>.Instance.IsRateDone = true;
+#if UNITY_IOS
+        Application.OpenURL(Const.APP_URL_IOS);
+#else
         Application.OpenURL(Const.APP_URL_ANDROID);
+#endif
     }
 
 	public void OnClickShareButton()

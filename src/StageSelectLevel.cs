@@ -273,6 +273,7 @@ public class StageSelectLevel : MonoBehaviour {
 
 		if ( this.monolith != null ) {
 			this.monolith.gameObject.SetActive( false );
+			this.monolith = null;
 		}
 
 		// メモリ解放

@@ -203,5 +203,8 @@ public class StageSelectTileObject : PoolObject
 			StateRenderer.color = FillColors.StageStateClearedColor;
 			PathRenderer.color = FillColors.StageStateClearedColor;
 		}
+		if((fieldBinary & BitFlags.BIT_TOOL_STAGESELECT_GOAL) != 0){
+			PathRenderer.color = StageDataManager.GetClearedStageId() == Const.NUM_STAGES - 1 ? FillColors.StageStateClearedColor : Color.white;
+		}
 	}
 }

@@ -87,9 +87,9 @@ public class UIBgmSwitchButton : MonoBehaviour, IPointerDownHandler, IPointerUpH
 			vec3.y = 15f;
 			OverImageRt.transform.localPosition = vec3;
 
-			UITouchChecker.IsButtonTouch = false;
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>
@@ -128,6 +128,11 @@ public class UIBgmSwitchButton : MonoBehaviour, IPointerDownHandler, IPointerUpH
 	private IEnumerator Activate()
 	{
 		yield return new WaitForSeconds (0.32f);
+		_interactable = true;
+	}
+	// Hiding the switch stops Activate, so the lock it would lift is lifted here.
+	void OnDisable()
+	{
 		_interactable = true;
 	}
 }

@@ -96,9 +96,9 @@ public class UIBuyWithCoinButton : MonoBehaviour, IPointerDownHandler, IPointerU
 		if (_interactable)
 		{
 			OverImageRt.anchoredPosition = new Vector3 (0f, defPosY);
-			UITouchChecker.IsButtonTouch = false;
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>

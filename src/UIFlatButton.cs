@@ -97,9 +97,9 @@ public class UIFlatButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 		if (_interactable)
 		{
 			OverImageRt.anchoredPosition = new Vector3 (0f, defPosY);
-			UITouchChecker.IsButtonTouch = false;
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>

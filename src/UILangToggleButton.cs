@@ -82,8 +82,8 @@ public class UILangToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUp
 		{
 			OverImageRt.anchoredPosition = new Vector3(0f, 15f);
 			// Unlike the other buttons, this does not call StartTouchWaiting on release.
-			UITouchChecker.IsButtonTouch = false;
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>

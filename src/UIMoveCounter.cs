@@ -159,8 +159,8 @@ public class UIMoveCounter : MonoBehaviour
             MoveRotImage.color = FillColors.DefaultLabelColor;
             CounterLabel.color = FillColors.DefaultLabelColor;
 
-            // Above 15 the dial image size is not reset here; Reset puts it back.
             CounterLabel.fontSize = this.defaultFontSize;
+            this.MoveRotImageRt.sizeDelta = defaultMoveRotImageSize;
 
         }
     }

@@ -88,9 +88,9 @@ public class UISeSwitchButton : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 			vec3.y = 15f;
 			OverImageRt.transform.localPosition = vec3;
 
-			UITouchChecker.IsButtonTouch = false;
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>
@@ -129,6 +129,11 @@ public class UISeSwitchButton : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	private IEnumerator Activate()
 	{
 		yield return new WaitForSeconds (0.32f);
+		_interactable = true;
+	}
+	// Hiding the switch stops Activate, so the lock it would lift is lifted here.
+	void OnDisable()
+	{
 		_interactable = true;
 	}
 }

@@ -153,9 +153,9 @@ public class UIShopButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 						StartCoroutine ("WaitForBarDown");
 					}
 				});
-			UITouchChecker.IsButtonTouch = false;
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>

@@ -52,9 +52,9 @@ public class UISimpleButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 	{
 		if (_interactable)
 		{
-			UITouchChecker.IsButtonTouch = false;
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>

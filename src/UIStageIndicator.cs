@@ -52,7 +52,7 @@ public class UIStageIndicator : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Slot 1 is always the visible centre slot; slots 0 and 2 sit at -140 and 140 and are rotated
+	/// Slot 1 is always the visible centre slot; slots 0 and 2 sit at 140 and -140 and are rotated
 	/// by MoveNext and MovePrev.
 	/// </summary>
 	public void Init () {
@@ -73,8 +73,9 @@ public class UIStageIndicator : MonoBehaviour {
 		deltaHideStartTime = 0;
 		isDeltaHide = false;
 		
-		// Adds three more flags on top of the three from Start, so the window grows to six;
-		// RenewLabel removes one and adds one, keeping that count.
+		// The window starts again at three flags; RenewLabel removes one and adds one, keeping
+		// that count.
+		ListDeltaFlag.Clear();
 		ListDeltaFlag.Add(false);
 		ListDeltaFlag.Add(false);
 		ListDeltaFlag.Add(false);
@@ -328,14 +329,14 @@ public class UIStageIndicator : MonoBehaviour {
 	/// </summary>
 	void KillTween () {
 		for (int i = 0; i < ListContents.Count; i++) {
-			UIStageIndicatorContent uic = ListContents[0];
+			UIStageIndicatorContent uic = ListContents[i];
 			Vector3 targetPos = uic.gameObject.GetComponent<RectTransform>().localPosition;
 			if (i == 0) {
-				targetPos.y = -140;
+				targetPos.y = 140;
 			} else if (i == 1) {
 				targetPos.y = 0;
 			} else if (i == 2) {
-				targetPos.y = 140;
+				targetPos.y = -140;
 			}
 			
 			DOTween.Kill (uic.gameObject.GetComponent<RectTransform>());

@@ -79,11 +79,10 @@ public class UISwapButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 			{
 				TargetImage.sprite = ButtonSpriteDefault;
 			}
-			UITouchChecker.IsButtonTouch = false;
-			// The touch flag is cleared before StartTouchWaiting is called, in the same order as
-			// the other buttons.
+			// The touch flag is cleared after this on every release, as on the other buttons.
 			UITouchChecker.StartTouchWaiting ();
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	/// <summary>

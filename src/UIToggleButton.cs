@@ -41,7 +41,7 @@ public class UIToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
 			AudioPlayer.PlaySe( Const.SE_BTN_BASIC );
 
-			// Set on press and cleared on release, in both cases only while interactable.
+			// Set on press while interactable, and cleared on every release.
 			UITouchChecker.IsButtonTouch = true;
 		}
 	}
@@ -51,9 +51,8 @@ public class UIToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 			Vector3 lp = this.OverImageRectTransform.localPosition;
 			lp.y = 15;
 			this.OverImageRectTransform.transform.localPosition = lp;
-
-			UITouchChecker.IsButtonTouch = false;
 		}
+		UITouchChecker.IsButtonTouch = false;
 	}
 
 	public void OnPointerClick( PointerEventData eventData ){

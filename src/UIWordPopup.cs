@@ -94,10 +94,12 @@ public class UIWordPopup : MonoBehaviour {
 		// a single tap can run several of them.
 		if (tapAction != null) {
 			AudioPlayer.PlaySe (Const.SE_TAP_FILL);
-			tapAction ();
-			// Cleared after the call so a later tap cannot run the same callback twice.
+			System.Action action = tapAction;
+			// Cleared and hidden before the call, so a later tap cannot run the same callback twice
+			// and a popup that the callback shows next stays.
 			tapAction = null;
 			this.gameObject.SetActive(false);
+			action ();
 		}
 		if (seqKeyAction != null) {
 			AudioPlayer.PlaySe (Const.SE_TAP_FILL);
@@ -105,9 +107,10 @@ public class UIWordPopup : MonoBehaviour {
 			// always starts from the first line.
 			if (seqKeyIndex == seqWordKeys.Length - 1) {
 				seqKeyIndex = 0;
-				seqKeyAction ();
+				System.Action action = seqKeyAction;
 				seqKeyAction = null;
 				this.gameObject.SetActive(false);
+				action ();
 			} else {
 				seqKeyIndex++;
 				// The text must be set before SetFontAndFontSize, which picks colours by matching
@@ -127,9 +130,10 @@ public class UIWordPopup : MonoBehaviour {
 			// element 0 and throws.
 			if (seqStringsIndex == seqWordStrings.Length - 1) {
 				seqStringsIndex = 0;
-				seqStringsAction ();
+				System.Action action = seqStringsAction;
 				seqStringsAction = null;
 				this.gameObject.SetActive(false);
+				action ();
 			} else {
 				seqStringsIndex++;
 				WordLabel.text = seqWordStrings [seqStringsIndex];
@@ -188,6 +192,8 @@ public class UIWordPopup : MonoBehaviour {
 		NextIndicator.SetActive (false);
 		gameObject.SetActive (true);
 		// Started by name, so renaming WaitForAutoHide breaks this call without a compile error.
+		// A wait still running for an earlier popup is stopped, so it cannot hide this one early.
+		StopCoroutine("WaitForAutoHide");
 		StartCoroutine("WaitForAutoHide");
 	}
 	private IEnumerator WaitForAutoHide(){

@@ -148,6 +148,9 @@ public class UseEnergyBarWindow : MonoBehaviour
 
 	public void OnClickNoButton()
 	{
+		YesButton.interactable = false;
+		NoButton.interactable = false;
+
 		HideWindow();
 
 		GAManager.Instance.TrackEvent(GAManager.GA_CATEGORY_TAP, GAManager.GA_ACTION_ENERGYBAR_CANCEL);

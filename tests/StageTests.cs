@@ -7,7 +7,7 @@ using Xunit;
 public class StageTests : GameTest
 {
 	// Cells in the layout of BitFlags: colour byte, floor byte (1 normal, 2 sticky, 3 puddle, ...), layers above.
-	const int Start_ = 1 << 28, Floor = 0x102, Rock = 1 << 24, Hole = 0xA02, Bottomless = 0xB02, Needle = 0xC02, Poison = Floor | 2 << 16;
+	const int Start_ = 1 << 28, Floor = 0x102, Rock = 1 << 24, Hole = 0xA02, Bottomless = 0xB02, Needle = 0xC02, Slip = 0x702, Poison = Floor | 2 << 16;
 	const string Orange = "{\"color\":7,\"count\":1}";
 	static int Puddle(int colour) { return 0x300 | colour; }
 	static int Sticky(int colour) { return 0x200 | colour; }
@@ -111,6 +111,17 @@ public class StageTests : GameTest
 		Assert.Equal("6", Moves);
 		Roll("upright"); // no floor there: refused, not counted
 		Assert.Equal("6", Moves);
+	}
+
+	[Fact]
+	public void SlipperyFloorSlidesTheCubeAndItsCellOnTheGrid()
+	{
+		PlayFirstStage(Level(new[] { Start_ | Floor, Slip, Floor, Puddle(7) }, Orange, 5));
+		Roll("downright");
+		host.Wait(0.5f);
+		Assert.Equal(2, LevelManager.Instance.cubePlayer.cx);
+		Assert.Equal(new[] { 2 }, Enumerable.Range(0, 4).Where(x => (StageCellManager.GetCell(x, 0) & Start_) != 0));
+		Assert.Equal("4", Moves);
 	}
 
 	[Fact]

@@ -201,6 +201,27 @@ public class WindowTests : GameTest
 	}
 
 	[Fact]
+	public void FirstClearOfStage3GivesTheMapItsInputBack()
+	{
+		PrepareSave(2);
+		Launch();
+		host.Swipe("downright");
+		host.Wait(1);
+		EnterStage();
+		Assert.Equal(2, DataManager.Instance.GetSelectedStageId());
+		// Level 002: a puddle two rolls ahead, another two rolls down from it.
+		Roll("downright", "downright", "downleft", "downleft");
+		Until(() => SceneManager.Loaded.Contains(Clear), 3, "clear window");
+		Until(() => Object.FindObjectOfType<StageClearWindow>().ShareButton.activeSelf, 15, "clear window's buttons");
+		TapThroughPopup("StageClearWindow.StageSelectButton");
+		Until(() => GUIManager.Instance.GoStageButton.activeSelf, 8, "map");
+		host.Wait(3);
+		host.Swipe("downright");
+		host.Wait(1);
+		Assert.Equal(4, DataManager.Instance.GetCurrentStageSelectPathIndicesIndex());
+	}
+
+	[Fact]
 	public void RateOpensTheStoreBeforeTheMonolith()
 	{
 		// Stages 1-9 cleared; stage 10, the last before the first monolith, is cleared for the first time.
@@ -334,6 +355,7 @@ public class WindowTests : GameTest
 		host.Wait(0.5f);
 		Assert.True(Shows(" x 1"));
 		host.Tap("UseEnergyBarWindow.NoButton");
+		host.Tap("UseEnergyBarWindow.YesButton"); // while the window slides away: no bar eaten
 		host.Wait(1);
 		Assert.DoesNotContain(Energy, SceneManager.Loaded);
 		Assert.Equal(1, ES2.Load<int>(PrefsDataManager.KEY_NUM_ENERGYBAR));
