@@ -101,8 +101,9 @@ public class StageSelectDesignTool : MonoBehaviour
             return;
         } 
 
-        // listPathIndex is only assigned in StartRecursiveCulc, so saving before any path
-        // calculation has run will throw here.
+        // listPathIndex is only assigned in StartRecursiveCulc, so it is recomputed here from
+        // field; a clear, make or resize since the last click would leave it stale.
+        StartRecursiveCulc();
         int num = listPathIndex.Count;
         int[][] pathIndex = new int[num][];
         for(int i=0; i<num; i++){

@@ -142,7 +142,8 @@ public class ToolTests : GameTest
 	[Fact]
 	public void MapEditorKeepsOneStartAndNumbersThePathFromIt()
 	{
-		StartTool("001_StageSelectDesignTool", CopyData());
+		string data = CopyData(), map = Path.Combine(data, "Resources/StageSelect/StageSelect.json");
+		StartTool("001_StageSelectDesignTool", data);
 		host.Tap("StageSelectDesignTool.Kinds.Start0");
 		host.Tap("StageSelectDesignTool.listStageSelectButtons.0");
 		host.Tap("StageSelectDesignTool.listStageSelectButtons.2");
@@ -156,14 +157,19 @@ public class ToolTests : GameTest
 		Assert.Equal("1", Label("StageSelectDesignTool.listStageSelectButtons.12.PathIdLabel"));
 		Assert.Equal("2", Label("StageSelectDesignTool.listStageSelectButtons.13.PathIdLabel"));
 		Assert.Equal((1 << 16 | 4100).ToString(), Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
-		// Growing on the left and top shifts the cells; clearing the path empties them.
+		// Growing on the left and top shifts the cells; clearing the path empties them. A save with
+		// no click since writes the path where the cells are now.
 		host.Tap("StageSelectDesignTool.AddLeftButton");
 		host.Tap("StageSelectDesignTool.AddTopButton");
 		host.Tap("StageSelectDesignTool.RemoveRightButton");
 		Assert.Equal(60, host.Find("StageSelectDesignTool.StageSelectButtonHolder").transform.childCount);
 		Assert.Equal("4097", Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
+		host.Tap("StageSelectDesignTool.SaveButton");
+		Assert.Contains("\"path\":[[3,1],[3,2],[4,2]]", File.ReadAllText(map));
 		host.Tap("StageSelectDesignTool.ClearPathButton");
 		Assert.Equal("0", Label("StageSelectDesignTool.listStageSelectButtons.13.BinaryLabel"));
+		host.Tap("StageSelectDesignTool.SaveButton");
+		Assert.Contains("\"path\":[]", File.ReadAllText(map));
 	}
 
 	[Fact]
