@@ -397,6 +397,11 @@ public class LevelDesignTool : MonoBehaviour {
 
 	public void OnClickSetAllButton(){
 
+		if (!IsMakeCell) {
+			Debug.LogWarning ("Can't Set All, Bacause Cell has not been made yet.");
+			return;
+		}
+
 		// 全てのセルに入力した数字を入れる
 		for (int i = 0; i < cellHeight; i++) {
 			for (int j = 0; j < cellWidth; j++) {
@@ -850,11 +855,12 @@ public class LevelDesignTool : MonoBehaviour {
 			return;
 		}
 
-		// In SetZero mode the player toggle is switched back off, but execution still goes on to
-		// the bit update below.
+		// In SetZero mode the player toggle is switched back off, and that call clears the bit
+		// below.
 		if (isOn && (editMode == EditMode.SetZero)) {
 			// 全て消すモードの時はトグルon禁止
 			PlayerToggle.isOn = false;
+			return;
 		}
 
 		if (isOn) {

@@ -196,15 +196,16 @@ public class StageSelectDesignTool : MonoBehaviour
             // セルボタンを並べ直す
             DestroyCellButtons();
             MakeCellButtons();
+            CalcTotalStageNum();
 
             
 
             // パスをロードして、リスト反映
             List<object> paths = (List<object>)json[ "path" ];
 
-            // An empty "path" array throws here. The pathIndex array built from it is never used,
+            // An empty "path" array has no row 0. The pathIndex array built from it is never used,
             // because the path is recomputed from field afterwards.
-            List<object> items02 = (List<object>)paths[0];
+            List<object> items02 = paths.Count > 0 ? (List<object>)paths[0] : null;
             int[][] pathIndex = new int[paths.Count][];
             for(int i=0; i < paths.Count; i++){
                 pathIndex[i] = new int[items02.Count];
@@ -534,6 +535,12 @@ public class StageSelectDesignTool : MonoBehaviour
         // Lets the user paint while dragging. IsTouch is driven by Update from the left mouse
         // button.
         if(IsTouch == true){
+            if((currentBinary & BitFlags.BIT_TOOL_STAGESELECT_START) != 0){
+                DeleteStartBinary();
+            }
+            if((currentBinary & BitFlags.BIT_TOOL_STAGESELECT_GOAL) != 0){
+                DeleteGoalBinary();
+            }
             field[stageBtn.myIndexY][stageBtn.myIndexX] = currentBinary;
             stageBtn.SetBinary(
                 currentBinary
@@ -546,8 +553,13 @@ public class StageSelectDesignTool : MonoBehaviour
 
     // onCLickMake
     public void OnClickMakeButton(){
-        // A non-numeric entry in the width or height field makes int.Parse throw after the buttons
-        // have already been destroyed.
+        // A non-numeric or negative entry in the width or height field is refused before the
+        // buttons are destroyed.
+        int w, h;
+        if(!int.TryParse(inputCellWidth.text, out w) || !int.TryParse(inputCellHeight.text, out h) || w < 0 || h < 0){
+            Debug.LogWarning("Can't Make. Because width or height is not a number of cells.");
+            return;
+        }
         DestroyCellButtons();
 
         // 新しく入力された数を更新
