@@ -534,20 +534,9 @@ public class StageSelectDesignTool : MonoBehaviour
 
         // Lets the user paint while dragging. IsTouch is driven by Update from the left mouse
         // button.
+        // Each cell entered is painted as a press paints it, keeping one start and one goal.
         if(IsTouch == true){
-            if((currentBinary & BitFlags.BIT_TOOL_STAGESELECT_START) != 0){
-                DeleteStartBinary();
-            }
-            if((currentBinary & BitFlags.BIT_TOOL_STAGESELECT_GOAL) != 0){
-                DeleteGoalBinary();
-            }
-            field[stageBtn.myIndexY][stageBtn.myIndexX] = currentBinary;
-            stageBtn.SetBinary(
-                currentBinary
-            );
-
-            // ステージセレクト総数を計算
-            CalcTotalStageNum();
+            OnStageSelectPointerDown(stageBtn);
         }
     }
 
@@ -563,8 +552,8 @@ public class StageSelectDesignTool : MonoBehaviour
         DestroyCellButtons();
 
         // 新しく入力された数を更新
-        cellWidth  = int.Parse(inputCellWidth.text);
-        cellHeight = int.Parse(inputCellHeight.text);
+        cellWidth  = w;
+        cellHeight = h;
 
         field = new int[cellHeight][];
         for(int i=0; i<cellHeight; i++){
